@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Obstacle controller for tunnel.
+/// </summary>
+public class ObstacleTunnel : Obstacle
+{
+}
