@@ -354,7 +354,7 @@ public class CharacterBox : MonoBehaviour
 	
 	private System.Collections.IEnumerator boxChangeCoroutine()
 	{
-		while(character.currentState != Character.State.InAir)
+		while(character.currentState != Character.State.Running)
 		{
 			yield return null;
 		}

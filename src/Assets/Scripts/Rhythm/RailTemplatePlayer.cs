@@ -714,10 +714,10 @@ uint[] deathtrapObstacleChicken3 = new uint[] {
 		for (int i = 0; i < templateOverview.rowCount; i++) {
 			TemplateModel.ID left = (TemplateModel.ID)currentTemplate[i * 3];
 			TemplateModel.ID right = (TemplateModel.ID)currentTemplate[i * 3 + 2];
-			if (((int)left & 0xF) == (int)TemplateModel.ID.CURVE_LEFT) {
+			if (((int)left & 0xF) == (int)TemplateModel.ID.RailTurnLeft) {
 				templateOverview.leftTurnsAt.Add (i);
 			}
-			if (((int)right & 0xF) == (int)TemplateModel.ID.CURVE_RIGHT) {
+			if (((int)right & 0xF) == (int)TemplateModel.ID.RailTurnRight) {
 				templateOverview.rightTurnsAt.Add (i);
 			}
 		}
