@@ -105,6 +105,26 @@ public class Game
 		return Host.allObjects.Where(go => go.GetComponent<UIButtonMessage>() != null && UICamera.CanTouch(go)).Select(go => go.name);
 	}
 
+	// Each lane of the rows ahead: its rail (= straight, _ gap, ( ) turns), obstacle (T tree, U tunnel, C chicken)
+	// and fruit (s b c, capitals for bonuses, * for a clock or power-up).
+	static string Ahead(RowVO row, int count)
+	{
+		List<string> rows = new List<string>();
+		for (int i = 0; i < count && row != null && row.midRail != null; i++, row = row.midRail.connectsToRow)
+		{
+			rows.Add("[" + string.Join(" ", new[] { row.leftRail, row.midRail, row.rightRail }.Select(Lane)) + "]");
+		}
+		return string.Join(" ", rows);
+	}
+
+	static string Lane(RailPiece piece)
+	{
+		string s = piece.type == RailPiece.PieceType.RailEmpty ? "_" : piece.type == RailPiece.PieceType.RailTurnLeft ? "(" : piece.type == RailPiece.PieceType.RailTurnRight ? ")" : "=";
+		if (piece.obstacle != null && !piece.obstacle.inactive) s += "TCUU"[Math.Min((int)piece.obstacle.type, 3)];
+		foreach (Collectible c in piece.collectibles) s += "sbcSBC*****"[Math.Min((int)c.type - 1, 10)];
+		return s;
+	}
+
 	public static string Show()
 	{
 		StringBuilder s = new StringBuilder();
@@ -124,6 +144,7 @@ public class Game
 			s.AppendLine(string.Format("run: {0}, lane {1}, speed {2:F3}, lives {3}, box {4} {5}/{6}, boxes {7} (strawberry {8}, banana {9}, chocolate {10}), time {11}",
 				c.currentState, c.currentLane, c.speed, CharacterBox.life, CharacterBox.type, fullness.GetValue(box), box.bottleLimit,
 				CharacterBox.totalBoxAmount, CharacterBox.strawberryBoxAmount, CharacterBox.bananaBoxAmount, CharacterBox.chocolateBoxAmount, TimeElapsed.timeElapsedText));
+			s.AppendLine("ahead: " + Ahead(c.currentRow, 4));
 		}
 		return s.ToString().TrimEnd();
 	}

@@ -701,7 +701,7 @@ public class GameAI : MonoBehaviour
 		while (true)
 		{
 			if (character.getRailPieceThatCharacterIsOn(character.currentRow).obstacle != null
-			    && character.getRailPieceThatCharacterIsOn(character.currentRow).obstacle.type == Obstacle.Type.Empty)
+			    && character.getRailPieceThatCharacterIsOn(character.currentRow).obstacle.type == Obstacle.Type.Tree)
 			{
 				break;
 			}

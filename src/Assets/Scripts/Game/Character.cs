@@ -290,7 +290,7 @@ public class Character : MonoBehaviour {
 						if (currentState != State.Dodging)
 						{
 							currentRailPiece.obstacle.CollideWithObstacle();
-							die(true);
+							die(true, currentRailPiece.obstacle);
 						}
 						else if (currentObstacle == null)
 						{
@@ -301,7 +301,7 @@ public class Character : MonoBehaviour {
 					else
 					{
 						currentRailPiece.obstacle.CollideWithObstacle();
-						die(true);
+						die(true, currentRailPiece.obstacle);
 					}
 				}
 				else if(isInvincible && currentRailPiece.obstacle && currentRailPiece.obstacle.type == Obstacle.Type.TunnelBegin && r_characterInvincible.isInvincible)

@@ -212,6 +212,7 @@ public class NGUIInfo : NGUIScreen {
 	{
 		PositionBar();
 		EnableButtons();			
+		m_isUIInfoIn = true;
 		
 		Go.to( this, 1.5f, new GoTweenConfig().floatProp("topAnchorY", 0).setEaseType( GoEaseType.ExpoOut ) );
 		Go.to( this, 1.5f, new GoTweenConfig().floatProp("bottomAnchorY", 0).setEaseType( GoEaseType.BackOut ).setDelay(0.3f) );
