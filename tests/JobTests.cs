@@ -201,4 +201,173 @@ public class JobTests
 			Assert.Contains("GA event: Obstacle:CollideChicken", p.Log);
 		}
 	}
+
+	// A run that collects at least one box, then stops steering and ends.
+	static int RunToTheEnd(Play p)
+	{
+		Assert.True(p.Until(() => CharacterBox.totalBoxAmount >= 1, 40, p.Steer));
+		Assert.True(p.Until(() => Character.shared.currentState == Character.State.Dead, 60));
+		return CharacterBox.totalBoxAmount;
+	}
+
+	[Fact]
+	public void EndOfRunSavesStatsReportsScoresAndOpensTheResult()
+	{
+		using (Play p = new Play(seed: 3))
+		{
+			p.StartWithoutTutorial();
+			int boxes = RunToTheEnd(p);
+			Assert.True(p.Until(() => NGUIInfo.instance.topAnchorY > 100, 10));
+			Die(p);
+			Assert.Equal(boxes, StatsProxy.GetTotalBox());
+			Assert.Equal(boxes, StatsProxy.GetBestBox());
+			Assert.Equal(Mathf.RoundToInt(TimeElapsed.timeElapsed), StatsProxy.GetTotalTime());
+			PlayGamesPlatform.Instance.ShowLeaderboardUI();
+			Assert.Contains("Leaderboard LEADERBOARD_ID_TOTAL: Ayşe " + boxes, p.Log);
+			Assert.Equal(boxes, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_TOTAL_100"), 3);
+		}
+	}
+
+	[Fact]
+	public void ResultShowsTimeBoxesAndRatingAndItsButtonsWork()
+	{
+		using (Play p = new Play(seed: 3))
+		{
+			p.StartWithoutTutorial();
+			int boxes = RunToTheEnd(p);
+			Die(p);
+			Assert.Equal("0 dk " + TimeElapsed.timeElapsedSecondText + " sn oynadın", p.Label("ResultTime"));
+			Assert.True(p.Until(() => p.Label("ResultBoxes") == boxes.ToString(), 3));
+			Assert.Equal(boxes < 2 ? "DAHA İYİSİNİ YAPABİLİRSİN!" : "HİÇ FENA DEĞİL!", p.Label("ResultRating"));
+			p.Tap("ResultMenu");
+			Assert.True(p.Until(() => p.Buttons.Contains("MenuClose"), 1));
+			p.Tap("MenuClose");
+			Assert.True(p.Until(() => !Active("Menu"), 1));
+			p.Tap("ResultChallenge");
+			Assert.True(p.Until(() => p.Label("NotificationText") == "Düello gönderildi", 2));
+			p.Tap("NotificationContinue");
+			p.Tap("ResultRestart");
+			Assert.True(p.Until(() => p.Scene == "gameplay" && Character.shared.speed > 0, 8));
+		}
+	}
+
+	[Fact]
+	public void PauseStopsTheRunSwitchesSoundAndAsksBeforeRestart()
+	{
+		using (Play p = new Play())
+		{
+			p.StartWithoutTutorial();
+			p.Wait(1);
+			p.Tap("PauseButton");
+			Vector3 at = Character.shared.transform.position;
+			p.Wait(1);
+			Assert.Equal(at, Character.shared.transform.position);
+			p.Tap("PauseSound");
+			p.Tap("PauseMusic");
+			Assert.Equal(1, PlayerPrefs.GetInt("soundDisabled"));
+			Assert.True(p.Find<AudioSource>("gameMusic").mute);
+			p.Tap("PauseContinue");
+			p.Wait(0.2f);
+			Assert.NotEqual(at, Character.shared.transform.position);
+			p.Run("pause");
+			Assert.True(Active("Pause"));
+			p.Tap("PauseRestart");
+			Assert.Contains("ConfirmNo", p.Buttons);
+			Assert.DoesNotContain("PauseContinue", p.Buttons);
+			p.Tap("ConfirmNo");
+			Assert.Contains("PauseContinue", p.Buttons);
+			p.Tap("PauseRestart");
+			p.Tap("ConfirmYes");
+			Assert.True(p.Until(() => p.Scene == "gameplay" && Character.shared.speed > 0 && !Active("Pause"), 8));
+			Assert.Contains("GA event: ResetGame", p.Log);
+		}
+	}
+
+	[Fact]
+	public void MenuOpensStatsWithTotalsAndBestsAndCloses()
+	{
+		using (Play p = new Play(seed: 3))
+		{
+			p.StartWithoutTutorial();
+			int boxes = RunToTheEnd(p);
+			Die(p);
+			p.Tap("ResultMenu");
+			p.Wait(1);
+			p.Tap("MenuStats");
+			p.Wait(1);
+			Assert.Equal(boxes.ToString(), p.Label("TotalTotal"));
+			Assert.Equal(boxes.ToString(), p.Label("BestTotal"));
+			int seconds = StatsProxy.GetTotalTime();
+			Assert.Equal(seconds < 60 ? seconds + "sn" : seconds / 60 + "dk " + seconds % 60 + "sn", p.Label("TotalTime"));
+			p.Tap("StatsClose");
+			p.Wait(1);
+			Assert.False(Active("Stats"));
+			p.Tap("MenuClose");
+			p.Wait(1);
+			Assert.False(Active("Menu"));
+			Assert.Contains("ResultRestart", p.Buttons);
+		}
+	}
+
+	[Fact]
+	public void SettingsSwitchSoundMusicAndTutorialAndScrollTheTerms()
+	{
+		string data;
+		using (Play p = new Play())
+		{
+			data = p.data;
+			p.Wait(1);
+			p.Tap("StartMenu"); p.Wait(1);
+			p.Tap("MenuSettings"); p.Wait(1);
+			p.Tap("SettingsSound");
+			p.Tap("SettingsMusic");
+			Assert.False(Active("SettingsSoundOn"));
+			Assert.True(SoundController.isSoundDisabled);
+			p.Tap("SettingsTutorial");
+			Assert.Equal(GameState.State.Gameplay, GameState.GetState());
+			p.Tap("SettingsTerms"); p.Wait(1);
+			Transform text = p.Find<Transform>("TermsContainer");
+			Assert.Equal("", p.Run("drag TermsSlider 300"));
+			Assert.Equal(265, text.localPosition.y, 1);
+			p.Run("drag TermsSlider 300");
+			Assert.Equal(446, text.localPosition.y, 1);
+			p.Tap("TermsClose"); p.Wait(1);
+			Assert.Contains("SettingsClose", p.Buttons);
+		}
+		using (Play p = new Play(data: data))
+		{
+			p.Wait(1);
+			Assert.True(SoundController.isSoundDisabled && SoundController.isMusicDisabled);
+			Assert.True(p.Find<AudioSource>("jump").mute);
+		}
+	}
+
+	[Fact]
+	public void TutorialRunsItsSixStepsRetriesAFallAndEndsInNormalPlay()
+	{
+		using (Play p = new Play())
+		{
+			p.Wait(1);
+			p.Tap("StartButton");
+			var steps = new System.Collections.Generic.HashSet<int>();
+			var texts = new System.Collections.Generic.List<string>();
+			int retries = 0;
+			Character character = null;
+			Assert.True(p.Until(() => p.Label("TutorialText") == "Artık hazırsın, oyun başlasın!", 120, () =>
+			{
+				p.Steer();
+				steps.Add(GameAI.currentTutorialStep);
+				if (texts.Count == 0 || texts[texts.Count - 1] != p.Label("TutorialText")) texts.Add(p.Label("TutorialText"));
+				if ((object)character != null && !ReferenceEquals(character, Character.shared) && GameAI.currentTutorialStep >= 3) retries++;
+				character = Character.shared;
+			}));
+			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, steps.OrderBy(s => s));
+			Assert.True(retries > 0);
+			Assert.Contains("Yaşasın, bir kutu çikolatalı süt yaptın!", texts);
+			Assert.Contains("Boşluklara dikkat! Zıpla!", texts);
+			Assert.Contains("Tavuk geliyor! Sağa kaç!", texts);
+			Assert.True(p.Until(() => GameState.GetState() == GameState.State.IntroGameplay, 4, p.Steer));
+			Assert.Equal(0, GameAI.currentTutorialStep);
+		}
+	}
 }

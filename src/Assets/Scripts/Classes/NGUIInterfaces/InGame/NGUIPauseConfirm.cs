@@ -92,6 +92,7 @@ public class NGUIPauseConfirm : NGUIScreen
         else
         {
             GameState.shouldStartWithMenu = false;
+            (FindObjectOfType(typeof(GameAI)) as GameAI).restartGame();
         }
 
         PlatformServiceHelper.challengeObject = null;
