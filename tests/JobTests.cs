@@ -370,4 +370,157 @@ public class JobTests
 			Assert.Equal(0, GameAI.currentTutorialStep);
 		}
 	}
+
+	[Fact]
+	public void DuelIsPlayedSentAcceptedFinishedAndBothSeeWhoWon()
+	{
+		using (Play p = new Play())
+		{
+			p.Wait(1);
+			p.Tap("StartMenu"); p.Wait(1);
+			p.Tap("MenuInbox"); p.Wait(1);
+			Assert.Contains("MenuChallenge", p.Buttons);
+
+			p.Tap("MenuChallenge");
+			Assert.True(p.Until(() => Active("ChallengeStart"), 5));
+			Assert.Equal("Mehmet", p.Label("ChallengeStartName"));
+			Assert.True(p.Until(() => p.Label("NotificationText") == "Düello gönderildi", 90));
+			p.Tap("NotificationContinue");
+			Assert.True(p.Until(() => p.Scene == "gameplay" && Active("Start"), 5));
+
+			p.Run("player mehmet");
+			Assert.True(p.Until(() => Active("ChallengeStart"), 5));
+			Assert.Equal("Ayşe", p.Label("ChallengeStartName"));
+			Assert.Equal("0 kutu süt", p.Label("ChallengeStartScore"));
+			Assert.True(p.Until(() => CharacterBox.totalBoxAmount >= 1, 60, p.Steer));
+			Assert.True(p.Until(() => Active("ChallengeResult") && p.Label("ChallengeResultText") != "", 60));
+			Assert.Equal("Kazandın!", p.Label("ChallengeResultText"));
+			p.Tap("ChallengeResultClose");
+			Assert.True(p.Until(() => Active("Start"), 5));
+
+			p.Run("player ayse");
+			Assert.True(p.Until(() => Active("ChallengeResult"), 3));
+			Assert.Equal("Kaybettin!", p.Label("ChallengeResultText"));
+		}
+	}
+
+	[Fact]
+	public void LeaderboardShowsTheReportedScores()
+	{
+		using (Play p = new Play(seed: 2))
+		{
+			p.StartWithoutTutorial();
+			Die(p);
+			p.Tap("ResultMenu"); p.Wait(1);
+			p.Tap("MenuLeaderboard");
+			Assert.Contains("Leaderboard LEADERBOARD_ID_TOTAL: Ayşe 0", p.Log);
+			Assert.Contains("Leaderboard LEADERBOARD_ID_PLAYTIME: Ayşe " + StatsProxy.GetTotalTime(), p.Log);
+		}
+	}
+
+	[Fact]
+	public void AchievementProgressIsReportedAfterRunsAndDuelsAndKeptBetweenRuns()
+	{
+		string data;
+		double first;
+		using (Play p = new Play(seed: 2))
+		{
+			data = p.data;
+			p.StartWithoutTutorial();
+			Die(p);
+			first = PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_TIME_100");
+			Assert.Equal(StatsProxy.GetTotalTime() / 60.0, first, 3);
+			Assert.True(File.Exists(Path.Combine(data, "achievement_helper.dat")));
+		}
+		using (Play p = new Play(seed: 2, data: data))
+		{
+			p.StartWithoutTutorial();
+			Die(p);
+			Assert.Equal(StatsProxy.GetTotalTime() / 60.0, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_TIME_100"), 3);
+			Assert.True(PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_TIME_100") > first);
+			p.Tap("ResultMenu"); p.Wait(1);
+			p.Tap("MenuChallenge");
+			Assert.Equal(20, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_DUEL_5"), 3);
+		}
+	}
+
+	[Fact]
+	public void AnalyticsEventsAreSent()
+	{
+		using (Play p = new Play(seed: 1))
+		{
+			p.StartWithoutTutorial();
+			p.Key("UpArrow");
+			Die(p);
+			foreach (string e in new[] { "AppLaunched", "StartGame = 1", "Stats:Jump", "Stats:ChickenRan", "Obstacle:CollideChicken", "EndGame", "ScoreTotal = 0" })
+				Assert.Contains("GA event: " + e, p.Log);
+		}
+	}
+
+	[Fact]
+	public void SoundPlaysThroughTheSoundControllerAndTheSwitchesSilenceIt()
+	{
+		using (Play p = new Play(seed: 2))
+		{
+			p.StartWithoutTutorial();
+			AudioSource jump = p.Find<AudioSource>("jump"), music = p.Find<AudioSource>("gameMusic");
+			Assert.True(music.isPlaying && music.volume == 1);
+			p.Key("UpArrow");
+			Assert.Equal(1, jump.plays);
+			p.Wait(1);
+			p.Tap("PauseButton");
+			p.Tap("PauseSound");
+			p.Tap("PauseMusic");
+			p.Tap("PauseContinue");
+			p.Key("UpArrow");
+			Assert.Equal(1, jump.plays);
+			Assert.True(jump.mute && music.mute);
+			p.Tap("PauseButton");
+			p.Tap("PauseSound");
+			p.Tap("PauseContinue");
+			p.Wait(1);
+			p.Key("UpArrow");
+			Assert.Equal(2, jump.plays);
+			Die(p);
+			AudioSource jingle = p.Find<AudioSource>("jingleMusic");
+			Assert.True(jingle.isPlaying && jingle.mute);
+		}
+	}
+
+	[Fact]
+	public void EnviromentPiecesMergeTheirChildMeshesAtStart()
+	{
+		using (Play p = new Play())
+		{
+			p.Wait(1);
+			AutoMeshMerge[] merged = Host.allObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<AutoMeshMerge>()).Where(m => m != null).ToArray();
+			Assert.NotEmpty(merged);
+			foreach (AutoMeshMerge m in merged)
+			{
+				Enviroment env = m.GetComponent<Enviroment>();
+				Assert.Equal(3 * env.rowLength, m.GetComponent<MeshFilter>().mesh.vertices.Length);
+				foreach (Transform child in m.transform) Assert.False(child.gameObject.activeSelf);
+			}
+		}
+	}
+
+	[Fact]
+	public void MilkBoxWearsItsFlavourAndCharacterMascotAndGroundAnimate()
+	{
+		using (Play p = new Play(seed: 3))
+		{
+			p.StartWithoutTutorial();
+			string Expected() { return "body " + CharacterBox.type.ToString().ToLower() + (UiContainer.IsIn23Nisan() ? " 23 Nisan" : ""); }
+			Assert.Equal(Expected(), CharacterBox.shared.milkBodyMaterial.mainTexture.name);
+			Animation character = p.Find<Animation>("ViewNormal"), nazli = p.Find<Animation>("Nazli");
+			Assert.Equal("idle", character.playing);
+			p.Key("UpArrow");
+			Assert.Equal("jump", character.playing);
+			Assert.True(p.Until(() => CharacterBox.totalBoxAmount == 1, 40, p.Steer));
+			Assert.Equal("nazli win", nazli.playing);
+			Assert.True(p.Until(() => Expected() == CharacterBox.shared.milkBodyMaterial.mainTexture.name, 2));
+			Assert.NotEqual(0, p.Find<Character>("Character").GetComponent<RailMaterialMove>().ortaMaterial.mainTextureOffset.y);
+			Assert.NotEqual(Vector2.zero, p.Find<Character>("Character").GetComponent<RailMaterialMove>().groundMaterial.mainTextureOffset);
+		}
+	}
 }

@@ -72,15 +72,18 @@ public class Play : IDisposable
 		return condition();
 	}
 
-	/// Starts a run from the start screen, with the tutorial switched off in the settings.
+	/// Starts a run from the start screen, switching the tutorial off in the settings if it is on.
 	public void StartWithoutTutorial()
 	{
 		Wait(1);
-		Tap("StartMenu"); Wait(1);
-		Tap("MenuSettings"); Wait(1);
-		Tap("SettingsTutorial"); Wait(0.5f);
-		Tap("SettingsClose"); Wait(1);
-		Tap("MenuClose"); Wait(1);
+		if (GameState.GetState() == GameState.State.IntroTutorial)
+		{
+			Tap("StartMenu"); Wait(1);
+			Tap("MenuSettings"); Wait(1);
+			Tap("SettingsTutorial"); Wait(0.5f);
+			Tap("SettingsClose"); Wait(1);
+			Tap("MenuClose"); Wait(1);
+		}
 		Tap("StartButton");
 		Assert.True(Until(() => Scene == "gameplay" && Character.shared && ControlsBase.disableCharacterControls == false && Character.shared.speed > 0, 10));
 	}
