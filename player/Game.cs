@@ -20,7 +20,7 @@ public class Game
 		Application.levels = new[] { "gameplay", "result" };
 		Host.sceneBuilder = Scenes.Build;
 		Application.LoadLevel(0);
-		Host.RunFrame();
+		Frames(2);
 	}
 
 	public void Frames(int count)

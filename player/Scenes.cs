@@ -3,9 +3,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-static class Scenes
+public static class Scenes
 {
-	public static string controls = "keyboard";
+	internal static string controls = "keyboard";
 
 	static readonly List<GameObject> roots = new List<GameObject>();
 
@@ -72,7 +72,7 @@ static class Scenes
 		return a;
 	}
 
-	public static void Build(string scene)
+	internal static void Build(string scene)
 	{
 		roots.Clear();
 		if (scene == "gameplay") Gameplay();

@@ -351,18 +351,18 @@ public class JobTests
 			p.Tap("StartButton");
 			var steps = new System.Collections.Generic.HashSet<int>();
 			var texts = new System.Collections.Generic.List<string>();
-			int retries = 0;
-			Character character = null;
-			Assert.True(p.Until(() => p.Label("TutorialText") == "Artık hazırsın, oyun başlasın!", 120, () =>
+			System.Action record = () =>
 			{
-				p.Steer();
 				steps.Add(GameAI.currentTutorialStep);
 				if (texts.Count == 0 || texts[texts.Count - 1] != p.Label("TutorialText")) texts.Add(p.Label("TutorialText"));
-				if ((object)character != null && !ReferenceEquals(character, Character.shared) && GameAI.currentTutorialStep >= 3) retries++;
-				character = Character.shared;
-			}));
+			};
+			Assert.True(p.Until(() => GameAI.currentTutorialStep == 3, 60, () => { p.Steer(); record(); }));
+			Character first = Character.shared;
+			Assert.True(p.Until(() => !ReferenceEquals(first, Character.shared) && Character.shared, 30, record));
+			Assert.Equal(3, GameAI.currentTutorialStep);
+			Assert.True(p.Until(() => p.Label("TutorialText") == "Artık hazırsın, oyun başlasın!", 120, () => { p.Steer(); record(); }));
 			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, steps.OrderBy(s => s));
-			Assert.True(retries > 0);
+			Assert.Contains("Düştün, daha dikkatli olmalısın.", texts);
 			Assert.Contains("Yaşasın, bir kutu çikolatalı süt yaptın!", texts);
 			Assert.Contains("Boşluklara dikkat! Zıpla!", texts);
 			Assert.Contains("Tavuk geliyor! Sağa kaç!", texts);
