@@ -68,6 +68,18 @@ public class Game
 	/// Carries out one command; returns what it prints, or null at quit.
 	public string Run(string line)
 	{
+		try
+		{
+			return Command(line);
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		{
+			return "can't read \"" + line.Trim() + "\"; commands: " + string.Join(", ", Commands);
+		}
+	}
+
+	string Command(string line)
+	{
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return "";
 		switch (w[0])
@@ -85,7 +97,10 @@ public class Game
 			case "resume":
 				foreach (GameObject go in Host.allObjects) go.SendMessage("OnApplicationPause", w[0] == "pause");
 				return "";
-			case "player": PlayGamesPlatform.SignIn(w[1]); return "";
+			case "player":
+				if (!PlayGamesPlatform.Roster.Any(r => r[0] == w[1])) return "no such player; players: " + string.Join(", ", PlayGamesPlatform.Roster.Select(r => r[0]));
+				PlayGamesPlatform.SignIn(w[1]);
+				return "";
 			case "show": return Show();
 			case "quit": return null;
 			default: return "unknown command; commands: " + string.Join(", ", Commands);

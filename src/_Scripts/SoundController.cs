@@ -47,9 +47,9 @@ public class SoundController : MonoBehaviour
 		if (jingleMusic != null) jingleMusic.mute = isMusicDisabled;
 	}
 
-	static void play(AudioSource source)
+	static void play(System.Func<SoundController, AudioSource> source)
 	{
-		if (instance != null && source != null && !isSoundDisabled) source.Play();
+		if (instance != null && !isSoundDisabled && source(instance) != null) source(instance).Play();
 	}
 
 	static void fade(AudioSource music, float volume, float duration)
@@ -63,21 +63,21 @@ public class SoundController : MonoBehaviour
 	public static void muteMusic() { isMusicDisabled = true; if (instance != null) instance.applyMute(); }
 	public static void unmuteMusic() { isMusicDisabled = false; if (instance != null) instance.applyMute(); }
 
-	public static void playBoing() { if (instance != null) play(instance.boing); }
-	public static void playBoxComplete() { if (instance != null) play(instance.boxComplete); }
-	public static void playButton() { if (instance != null) play(instance.button); }
-	public static void playFall() { if (instance != null) play(instance.fall); }
-	public static void playGetBonus() { if (instance != null) play(instance.getBonus); }
-	public static void playGetWrongCollectible() { if (instance != null) play(instance.getWrongCollectible); }
-	public static void playJump() { if (instance != null) play(instance.jump); }
-	public static void playSwipe() { if (instance != null) play(instance.swipe); }
+	public static void playBoing() { play(s => s.boing); }
+	public static void playBoxComplete() { play(s => s.boxComplete); }
+	public static void playButton() { play(s => s.button); }
+	public static void playFall() { play(s => s.fall); }
+	public static void playGetBonus() { play(s => s.getBonus); }
+	public static void playGetWrongCollectible() { play(s => s.getWrongCollectible); }
+	public static void playJump() { play(s => s.jump); }
+	public static void playSwipe() { play(s => s.swipe); }
 
 	// the fuller the box, the higher the note
 	public static void playGetRightCollectible(float pitchPercent)
 	{
 		if (instance == null) return;
 		instance.getRightCollectible.pitch = 1f + pitchPercent;
-		play(instance.getRightCollectible);
+		play(s => s.getRightCollectible);
 	}
 
 	public static void gameMusicIn()

@@ -20,7 +20,8 @@ namespace UnityEngine
 
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+		// max included, as in Unity
+		public static float Range(float min, float max) { return min + (float)(rng.Next() / (double)(int.MaxValue - 1)) * (max - min); }
 
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 	}
