@@ -337,7 +337,7 @@ public class JobTests
 		using (Play p = new Play(data: data))
 		{
 			p.Wait(1);
-			Assert.True(SoundController.isSoundDisabled && SoundController.isMusicDisabled);
+			Assert.True(SoundController.isSoundDisabled && p.Find<AudioSource>("gameMusic").mute);
 			Assert.True(p.Find<AudioSource>("jump").mute);
 		}
 	}

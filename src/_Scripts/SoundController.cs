@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class SoundController : MonoBehaviour
 {
-	public static SoundController instance;
+	private static SoundController instance;
 	public static bool isSoundDisabled;
-	public static bool isMusicDisabled;
+	private static bool isMusicDisabled;
 
 	public AudioSource boing;
 	public AudioSource boxComplete;

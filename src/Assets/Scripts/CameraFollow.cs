@@ -9,11 +9,11 @@ public class CameraFollow : MonoBehaviour
 	public Character character;
 
 	// camera pose over the middle lane while running
-	public Vector3 followPosition = new Vector3(0.0f, 2.48f, -2.50663f);
+	private Vector3 followPosition = new Vector3(0.0f, 2.48f, -2.50663f);
 
-	public float jumpHeight = 0.4f;
-	public float dodgeDepth = 0.5f;
-	public float tunnelDepth = 0.7f;
+	private const float jumpHeight = 0.4f;
+	private const float dodgeDepth = 0.5f;
+	private const float tunnelDepth = 0.7f;
 
 	private bool isFollowing = false;
 
