@@ -333,7 +333,7 @@ public static class Scenes
 		railModel.obstacles = Node("Obstacles", track.transform);
 		envModel.activatedPieces = envGenerator.activatedPieces = railModel.activatedPieces;
 		envModel.deactivatedPieces = railModel.deactivatedPieces;
-		railGenerator.rowOnScreenCount = 8;
+		railGenerator.rowOnScreenCount = 6;
 		collectibleGenerator.farCollectibleReplaceDistance = 12f;
 		collectibleGenerator.fillScreenWithCollectibleDistance = 40f;
 		envGenerator.maxRowCountForSinglePiece = 4;
@@ -479,7 +479,7 @@ public static class Scenes
 
 		rail.templateObstacleTree = ObstacleTemplate<Obstacle>("ObstacleTree", t, Obstacle.Type.Tree, true, false);
 		rail.templateObstacleTunnel = ObstacleTemplate<ObstacleTunnel>("ObstacleTunnel", t, Obstacle.Type.Tunnel, true, false);
-		rail.templateObstacleEmpty = ObstacleTemplate<Obstacle>("ObstacleEmpty", t, Obstacle.Type.Empty, true, false);
+		rail.templateObstacleEmpty = ObstacleTemplate<Obstacle>("ObstacleEmpty", t, Obstacle.Type.Empty, true, true);
 		rail.templateObstacleTunnelBegin = ObstacleTemplate<ObstacleTunnelBegin>("ObstacleTunnelBegin", t, Obstacle.Type.TunnelBegin, false, true);
 		rail.templateObstacleTunnelEnd = ObstacleTemplate<ObstacleTunnelEnd>("ObstacleTunnelEnd", t, Obstacle.Type.TunnelEnd, false, true);
 		rail.templateObstacleChicken = ObstacleTemplate<ObstacleChicken>("ObstacleChicken", t, Obstacle.Type.Chicken, false, false);

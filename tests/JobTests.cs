@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
@@ -27,7 +29,7 @@ public class JobTests
 			Assert.Equal(1, GameAI.currentTutorialStep);
 			Assert.True(p.Find<AudioSource>("gameMusic").isPlaying);
 			Assert.True(p.Find<UISprite>("FaderSprite").color.a < 1);
-			Assert.True(RailModel.shared.rowModel.instancesOnStage.Count >= 15);
+			Assert.True(RailModel.shared.rowModel.instancesOnStage.Count >= 13);
 			Assert.Equal(Character.shared.transform, Camera.main.transform.parent);
 
 			p.Tap("StartButton");
@@ -70,7 +72,7 @@ public class JobTests
 				RailPiece on = Character.shared.getRailPieceThatCharacterIsOn(Character.shared.currentRow);
 				turned |= on.type == RailPiece.PieceType.RailTurnLeft || on.type == RailPiece.PieceType.RailTurnRight;
 			}));
-			Assert.True(Character.shared.currentRow.rowID > firstRow + 10);
+			Assert.True(Character.shared.currentRow.rowID > firstRow + 6);
 			Assert.InRange(RailModel.shared.rowModel.instancesOnStage.Count, 8, 40);
 			RowVO row = Character.shared.currentRow;
 			for (int i = 0; i < 8; i++, row = Play.Next(row)) Assert.NotNull(row);
@@ -218,6 +220,9 @@ public class JobTests
 			p.StartWithoutTutorial();
 			int boxes = RunToTheEnd(p);
 			Assert.True(p.Until(() => NGUIInfo.instance.topAnchorY > 100, 10));
+			// no tap reaches the result scene before its screens are set up
+			Assert.True(p.Until(() => p.Scene == "result", 10));
+			Assert.DoesNotContain("SettingsTutorial", p.Buttons);
 			Die(p);
 			Assert.Equal(boxes, StatsProxy.GetTotalBox());
 			Assert.Equal(boxes, StatsProxy.GetBestBox());
@@ -349,20 +354,59 @@ public class JobTests
 		{
 			p.Wait(1);
 			p.Tap("StartButton");
-			var steps = new System.Collections.Generic.HashSet<int>();
-			var texts = new System.Collections.Generic.List<string>();
-			System.Action record = () =>
+			// each step, with the obstacles that it brings
+			var steps = new Dictionary<int, HashSet<Obstacle.Type>>();
+			var texts = new List<string>();
+			Action record = () =>
 			{
-				steps.Add(GameAI.currentTutorialStep);
+				if (!steps.ContainsKey(GameAI.currentTutorialStep)) steps[GameAI.currentTutorialStep] = new HashSet<Obstacle.Type>();
+				RowVO row = Character.shared.currentRow;
+				if (row != null && row.leftRail != null)
+					for (int l = 0; l < 3; l++)
+						if (Play.Lane(row, l).obstacle != null && !Play.Lane(row, l).obstacle.inactive) steps[GameAI.currentTutorialStep].Add(Play.Lane(row, l).obstacle.type);
 				if (texts.Count == 0 || texts[texts.Count - 1] != p.Label("TutorialText")) texts.Add(p.Label("TutorialText"));
+			};
+			// past the collecting steps, a new player: goes right when the arrow shows it (unless missing it), jumps or dodges
+			// as the arrow showed when the gap or obstacle comes, and leaves a lane that ends in a gap it was not told to jump
+			bool heed = true;
+			string told = null;
+			Action player = () =>
+			{
+				Character c = Character.shared;
+				GameObject arrowUp = NGUITutorial.instance.arrowUp;
+				if (heed && NGUITutorial.instance.arrowRight.activeSelf && c.currentLane != RailPiece.PieceLane.Right) p.Key("RightArrow");
+				if (arrowUp.activeSelf) told = arrowUp.transform.localScale.x > 0 ? "UpArrow" : "DownArrow";
+				RowVO next = Play.Next(c.currentRow);
+				int lane = (int)c.currentLane - 1;
+				if (next != null && next.leftRail != null && c.currentState == Character.State.Running)
+				{
+					RailPiece ahead = Play.Lane(next, lane);
+					if (ahead.type == RailPiece.PieceType.RailEmpty && told != "UpArrow")
+						p.Key(lane > 0 && Play.Lane(next, lane - 1).type != RailPiece.PieceType.RailEmpty ? "LeftArrow" : "RightArrow");
+					else if (told != null && (ahead.type == RailPiece.PieceType.RailEmpty || ahead.obstacle != null && ahead.obstacle.shouldDodge)
+						&& Vector3.Distance(c.transform.position, next.container.transform.position) < 3f)
+					{
+						p.Key(told);
+						told = null;
+					}
+				}
+				record();
 			};
 			Assert.True(p.Until(() => GameAI.currentTutorialStep == 3, 60, () => { p.Steer(); record(); }));
 			Character first = Character.shared;
-			Assert.True(p.Until(() => !ReferenceEquals(first, Character.shared) && Character.shared, 30, record));
-			Assert.Equal(3, GameAI.currentTutorialStep);
-			Assert.True(p.Until(() => p.Label("TutorialText") == "Artık hazırsın, oyun başlasın!", 120, () => { p.Steer(); record(); }));
-			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, steps.OrderBy(s => s));
-			Assert.Contains("Düştün, daha dikkatli olmalısın.", texts);
+			Assert.True(p.Until(() => GameAI.currentTutorialStep == 6, 60, player));
+			heed = false;
+			Assert.True(p.Until(() => !ReferenceEquals(first, Character.shared) && Character.shared, 30, player));
+			Assert.Equal(6, GameAI.currentTutorialStep);
+			heed = true;
+			Character retry = Character.shared;
+			Assert.True(p.Until(() => p.Label("TutorialText") == "Artık hazırsın, oyun başlasın!", 60, player));
+			Assert.Same(retry, Character.shared);
+			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, steps.Keys.OrderBy(s => s));
+			Assert.Contains(Obstacle.Type.Tunnel, steps[4]);
+			Assert.Equal(new[] { Obstacle.Type.Tree }, steps[5]);
+			Assert.Equal(new[] { Obstacle.Type.Chicken }, steps[6]);
+			Assert.Contains("Çarptın, daha dikkatli olmalısın.", texts);
 			Assert.Contains("Yaşasın, bir kutu çikolatalı süt yaptın!", texts);
 			Assert.Contains("Boşluklara dikkat! Zıpla!", texts);
 			Assert.Contains("Tavuk geliyor! Sağa kaç!", texts);

@@ -123,7 +123,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void TreesAndTunnelsMustBeDodgedAndEachHitIsLogged()
+	public void TreesMustBeDodgedAndEachHitIsLogged()
 	{
 		using (Play p = new Play(seed: 3))
 		{
@@ -139,11 +139,44 @@ public class RuleTests
 			PlaceAhead(Obstacle.Type.Tree);
 			Assert.True(p.Until(() => Character.shared.currentState == Character.State.Dead, 3));
 			Assert.Contains("GA event: Obstacle:CollideTree", p.Log);
-			Assert.True(p.Until(() => Character.shared.currentState == Character.State.Running, 4));
-			PlaceAhead(Obstacle.Type.Tunnel);
-			Assert.True(p.Until(() => Character.shared.currentState == Character.State.Dead, 3));
-			Assert.Contains("GA event: Obstacle:CollideTunnel", p.Log);
 		}
+	}
+
+	// The lane of the tunnel whose begin row is the row after the next, or -1.
+	static int TunnelLane()
+	{
+		RowVO begin = Play.Next(Play.Next(Character.shared.currentRow)), tunnel = Play.Next(begin);
+		if (tunnel == null || tunnel.leftRail == null || begin.midRail.obstacle == null || begin.midRail.obstacle.type != Obstacle.Type.TunnelBegin) return -1;
+		for (int l = 0; l < 3; l++) if (Play.Lane(tunnel, l).obstacle != null && Play.Lane(tunnel, l).obstacle.type == Obstacle.Type.Tunnel) return l;
+		return -1;
+	}
+
+	[Fact]
+	public void TunnelsAreDodgedThroughAndAHitWithALifeGoesOnAfterTheTunnel()
+	{
+		// lives -1: the tunnel is dodged
+		foreach (int lives in new[] { -1, 1, 0 })
+			using (Play p = new Play(seed: 9))
+			{
+				p.StartWithoutTutorial();
+				CharacterBox.life = System.Math.Max(lives, 0);
+				int lane = -1;
+				Assert.True(p.Until(() => (lane = TunnelLane()) >= 0, 20, p.Steer));
+				while ((int)Character.shared.currentLane - 1 != lane) p.Key((int)Character.shared.currentLane - 1 < lane ? "RightArrow" : "LeftArrow");
+				if (lives < 0)
+				{
+					Assert.True(p.Until(() => Play.Lane(Character.shared.currentRow, lane).obstacle is ObstacleTunnelEnd, 4, p.Steer));
+					Assert.DoesNotContain("Obstacle:Collide", p.Log);
+					continue;
+				}
+				Assert.True(p.Until(() => Character.shared.currentState == Character.State.Dead, 4));
+				Assert.Contains("GA event: Obstacle:CollideTunnel", p.Log);
+				if (lives == 0) { Assert.True(p.Until(() => p.Scene == "result", 8)); continue; }
+				Assert.True(p.Until(() => Character.shared.currentState == Character.State.Running, 4));
+				p.Wait(1.5f);
+				Assert.Equal(Character.State.Running, Character.shared.currentState);
+				Assert.Equal(1, p.Log.Split("CollideTunnel").Length - 1);
+			}
 	}
 
 	[Fact]

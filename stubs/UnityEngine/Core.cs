@@ -579,9 +579,21 @@ namespace UnityEngine
 			}
 		}
 
-		/// Runs one frame: Start where due, Update, coroutines and Invoke, LateUpdate, then a scene load if one was asked for.
+		/// Runs one frame: a scene load if one was asked for (so its Start calls run before any input reaches it),
+		/// Start where due, Update, coroutines and Invoke, LateUpdate.
 		public static void RunFrame()
 		{
+			string level = Application.pendingLevel;
+			if (level != null)
+			{
+				Application.pendingLevel = null;
+				foreach (GameObject go in objects.ToArray())
+				{
+					if (go.transform.parent == null && !go.keepOnLoad) DestroyObject(go);
+				}
+				Application.loadedLevelName = level;
+				sceneBuilder(level);
+			}
 			Input.BeginFrame();
 			Time.frameCount++;
 			Time.deltaTime = (1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30)) * Time.timeScale;
@@ -597,17 +609,6 @@ namespace UnityEngine
 			}
 			ForEachActive("LateUpdate");
 			Input.EndFrame();
-			string level = Application.pendingLevel;
-			if (level != null)
-			{
-				Application.pendingLevel = null;
-				foreach (GameObject go in objects.ToArray())
-				{
-					if (go.transform.parent == null && !go.keepOnLoad) DestroyObject(go);
-				}
-				Application.loadedLevelName = level;
-				sceneBuilder(level);
-			}
 		}
 
 		/// Forgets every object and the clock, as a fresh start of the program does.
