@@ -209,11 +209,24 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			callback(true, View(r, Self));
 		}
 
+		// The invited player sees a match once its creator has taken the first turn.
+		static bool Visible(Record r, string player) { return r.players[0] == player || r.players.Contains(player) && r.version > 1; }
+
+		// A match waits on a player when it is their turn, or when it has finished since they last saw it.
+		static bool Waits(Record r, string player)
+		{
+			int seenVersion;
+			return Visible(r, player) && (r.status == TurnBasedMatch.MatchStatus.Complete
+				? !r.seen.TryGetValue(player, out seenVersion) || seenVersion != r.version
+				: r.pending == Participant(player));
+		}
+
+		/// The oldest match that waits on the signed-in player; when none waits, the one updated last.
 		public void AcceptFromInbox(Action<bool, TurnBasedMatch> callback)
 		{
-			Record newest = records.Where(r => r.players.Contains(Self)).OrderBy(r => r.updated).LastOrDefault();
-			if (newest == null) callback(false, null);
-			else callback(true, View(newest, Self));
+			Record match = records.FirstOrDefault(r => Waits(r, Self)) ?? records.Where(r => Visible(r, Self)).OrderBy(r => r.updated).LastOrDefault();
+			if (match == null) callback(false, null);
+			else callback(true, View(match, Self));
 		}
 
 		public void TakeTurn(TurnBasedMatch match, byte[] data, string pendingParticipantId, Action<bool> callback)
@@ -235,18 +248,15 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			callback(true);
 		}
 
+		// One notice for what waits on the player and changed since they saw it: an invitation for a match new to them,
+		// else the match itself.
 		internal void DeliverWaiting(string player, PlayGamesClientConfiguration configuration)
 		{
-			foreach (Record r in records.ToArray())
-			{
-				bool waiting = r.players.Contains(player)
-					&& (r.status == TurnBasedMatch.MatchStatus.Complete || r.pending == Participant(player));
-				int seenVersion;
-				bool seenBefore = r.seen.TryGetValue(player, out seenVersion);
-				if (!waiting || seenVersion == r.version) continue;
-				if (!seenBefore) configuration.invitationDelegate(new Invitation(), false);
-				else configuration.matchDelegate(View(r, player), true);
-			}
+			int seenVersion = 0;
+			Record r = records.FirstOrDefault(x => Waits(x, player) && (!x.seen.TryGetValue(player, out seenVersion) || seenVersion != x.version));
+			if (r == null) return;
+			if (!r.seen.ContainsKey(player)) configuration.invitationDelegate(new Invitation(), false);
+			else configuration.matchDelegate(View(r, player), true);
 		}
 	}
 }

@@ -415,36 +415,70 @@ public class JobTests
 		}
 	}
 
+	static string Outcome(int own, int rival) { return own > rival ? "Kazandın!" : own < rival ? "Kaybettin!" : "Berabere!"; }
+
+	// The rival's duel opens; it is played, finished, and its result closed.
+	static int PlayDuel(Play p, string rival, int rivalScore)
+	{
+		Assert.True(p.Until(() => Active("ChallengeStart"), 5));
+		Assert.Equal(rival, p.Label("ChallengeStartName"));
+		Assert.Equal(rivalScore + " kutu süt", p.Label("ChallengeStartScore"));
+		Assert.True(p.Until(() => Active("ChallengeResult") && p.Label("ChallengeResultText") != "", 120, p.Steer));
+		int own = CharacterBox.totalBoxAmount;
+		Assert.Equal(Outcome(own, rivalScore), p.Label("ChallengeResultText"));
+		p.Tap("ChallengeResultClose");
+		Assert.True(p.Until(() => Active("Start"), 5));
+		return own;
+	}
+
 	[Fact]
 	public void DuelIsPlayedSentAcceptedFinishedAndBothSeeWhoWon()
 	{
-		using (Play p = new Play())
+		using (Play p = new Play(seed: 3))
 		{
-			p.Wait(1);
-			p.Tap("StartMenu"); p.Wait(1);
+			// Ayşe: an empty inbox, a duel from the result screen with her score, then one from the menu that she plays first
+			p.StartWithoutTutorial();
+			int boxes = RunToTheEnd(p);
+			Die(p);
+			p.Tap("ResultMenu"); p.Wait(1);
 			p.Tap("MenuInbox"); p.Wait(1);
 			Assert.Contains("MenuChallenge", p.Buttons);
-
+			p.Tap("MenuClose"); p.Wait(1);
+			p.Tap("ResultChallenge");
+			Assert.True(p.Until(() => p.Label("NotificationText") == "Düello gönderildi", 2));
+			p.Tap("NotificationContinue");
+			p.Tap("ResultMenu"); p.Wait(1);
 			p.Tap("MenuChallenge");
 			Assert.True(p.Until(() => Active("ChallengeStart"), 5));
 			Assert.Equal("Mehmet", p.Label("ChallengeStartName"));
 			Assert.True(p.Until(() => p.Label("NotificationText") == "Düello gönderildi", 90));
 			p.Tap("NotificationContinue");
 			Assert.True(p.Until(() => p.Scene == "gameplay" && Active("Start"), 5));
+			p.Tap("StartMenu");
+			Assert.True(p.Until(() => p.Buttons.Contains("MenuClose"), 2));
+			p.Tap("MenuClose");
 
+			// Mehmet: the sign-in opens the older duel, the inbox the other
 			p.Run("player mehmet");
-			Assert.True(p.Until(() => Active("ChallengeStart"), 5));
-			Assert.Equal("Ayşe", p.Label("ChallengeStartName"));
-			Assert.Equal("0 kutu süt", p.Label("ChallengeStartScore"));
-			Assert.True(p.Until(() => CharacterBox.totalBoxAmount >= 1, 60, p.Steer));
-			Assert.True(p.Until(() => Active("ChallengeResult") && p.Label("ChallengeResultText") != "", 60));
-			Assert.Equal("Kazandın!", p.Label("ChallengeResultText"));
-			p.Tap("ChallengeResultClose");
-			Assert.True(p.Until(() => Active("Start"), 5));
+			int first = PlayDuel(p, "Ayşe", boxes);
+			p.Tap("StartMenu"); p.Wait(1);
+			p.Tap("MenuInbox");
+			int second = PlayDuel(p, "Ayşe", 0);
 
+			// Ayşe signs in during a run: the first result pauses it, and closing it lets the run go on; the inbox shows the other
+			p.Tap("StartButton");
+			Assert.True(p.Until(() => p.Buttons.Contains("PauseButton"), 6));
 			p.Run("player ayse");
-			Assert.True(p.Until(() => Active("ChallengeResult"), 3));
-			Assert.Equal("Kaybettin!", p.Label("ChallengeResultText"));
+			Assert.True(p.Until(() => Active("ChallengeResult") && p.Label("ChallengeResultText") != "", 3));
+			Assert.Equal(Outcome(boxes, first), p.Label("ChallengeResultText"));
+			Assert.True(NGUIInfo.didPaused);
+			p.Tap("ChallengeResultClose"); p.Wait(1);
+			Assert.False(NGUIInfo.didPaused || Active("Pause"));
+			Die(p);
+			p.Tap("ResultMenu"); p.Wait(1);
+			p.Tap("MenuInbox");
+			Assert.True(p.Until(() => Active("ChallengeResult") && p.Label("ChallengeResultText") != "", 3));
+			Assert.Equal(Outcome(0, second), p.Label("ChallengeResultText"));
 		}
 	}
 

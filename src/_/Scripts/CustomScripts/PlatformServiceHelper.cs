@@ -351,6 +351,8 @@ public class PlatformServiceHelper : MonoBehaviour
 
             NGUINotification.instance.Show("Düello hazırlanıyor...");
 
+            m_score = null;
+
             PlayGamesPlatform.Instance.TurnBased.CreateWithInvitationScreen(1, 1, 0, MatchRespondHandler);
         });
         AchievementHelper.Report("duel", duelAmounts, 1);

@@ -328,7 +328,7 @@ public class NGUIInfo : NGUIScreen {
 			if( this.enabled == true && m_isUIInfoIn == true ) PauseGame();
 		}else if( paused == false && didPaused == true  )
 		{
-		 	if( this.enabled == true && m_isUIInfoIn == true ) ResumeGame();
+		 	if( this.enabled == true && m_isUIInfoIn == true ) nguiPause.Continue();
 		}
 		
 	}
