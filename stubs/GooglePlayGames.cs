@@ -212,13 +212,17 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		// The invited player sees a match once its creator has taken the first turn.
 		static bool Visible(Record r, string player) { return r.players[0] == player || r.players.Contains(player) && r.version > 1; }
 
+		// Whether the match changed since the player last saw it.
+		static bool Changed(Record r, string player)
+		{
+			int seenVersion;
+			return !r.seen.TryGetValue(player, out seenVersion) || seenVersion != r.version;
+		}
+
 		// A match waits on a player when it is their turn, or when it has finished since they last saw it.
 		static bool Waits(Record r, string player)
 		{
-			int seenVersion;
-			return Visible(r, player) && (r.status == TurnBasedMatch.MatchStatus.Complete
-				? !r.seen.TryGetValue(player, out seenVersion) || seenVersion != r.version
-				: r.pending == Participant(player));
+			return Visible(r, player) && (r.status == TurnBasedMatch.MatchStatus.Complete ? Changed(r, player) : r.pending == Participant(player));
 		}
 
 		/// The oldest match that waits on the signed-in player; when none waits, the one updated last.
@@ -252,8 +256,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		// else the match itself.
 		internal void DeliverWaiting(string player, PlayGamesClientConfiguration configuration)
 		{
-			int seenVersion = 0;
-			Record r = records.FirstOrDefault(x => Waits(x, player) && (!x.seen.TryGetValue(player, out seenVersion) || seenVersion != x.version));
+			Record r = records.FirstOrDefault(x => Waits(x, player) && Changed(x, player));
 			if (r == null) return;
 			if (!r.seen.ContainsKey(player)) configuration.invitationDelegate(new Invitation(), false);
 			else configuration.matchDelegate(View(r, player), true);

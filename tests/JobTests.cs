@@ -363,7 +363,10 @@ public class JobTests
 				RowVO row = Character.shared.currentRow;
 				if (row != null && row.leftRail != null)
 					for (int l = 0; l < 3; l++)
-						if (Play.Lane(row, l).obstacle != null && !Play.Lane(row, l).obstacle.inactive) steps[GameAI.currentTutorialStep].Add(Play.Lane(row, l).obstacle.type);
+					{
+						Obstacle o = Play.Lane(row, l).obstacle;
+						if (o != null && !o.inactive) steps[GameAI.currentTutorialStep].Add(o.type);
+					}
 				if (texts.Count == 0 || texts[texts.Count - 1] != p.Label("TutorialText")) texts.Add(p.Label("TutorialText"));
 			};
 			// past the collecting steps, a new player: goes right when the arrow shows it (unless missing it), jumps or dodges
