@@ -183,6 +183,16 @@ public class JobTests
 			Take(Collectible.Type.Turtle);
 			Assert.True(Character.shared.speed < speed);
 			Assert.True(p.Until(() => !Active("IconTurtle") && Character.shared.speed >= speed, 8, p.Steer));
+			// an electric that ends while a full box changes leaves the run's speed, not the boosted one
+			Assert.True(p.Until(() => Character.shared.speed > speed, 5, p.Steer));
+			speed = Character.shared.speed;
+			Take(Collectible.Type.Electric);
+			p.Until(() => false, 4.8f, p.Steer);
+			int boxes = CharacterBox.totalBoxAmount;
+			while (CharacterBox.totalBoxAmount == boxes) Take(CharacterBox.type);
+			Assert.True(p.Until(() => !ControlsBase.isControlsLocked && !Character.shared.isInvincible, 3, p.Steer));
+			p.Until(() => false, 0.3f, p.Steer);
+			Assert.Equal(speed, Character.shared.speed);
 		}
 	}
 
@@ -450,8 +460,11 @@ public class JobTests
 			p.Tap("ResultChallenge");
 			Assert.True(p.Until(() => p.Label("NotificationText") == "Düello gönderildi", 2));
 			p.Tap("NotificationContinue");
-			p.Tap("ResultMenu"); p.Wait(1);
+			p.Tap("ResultMenu");
 			p.Tap("MenuChallenge");
+			// the notice shown while the last one still fades out stays until the duel opens
+			Assert.True(p.Until(() => p.Scene == "gameplay" || !Active("Notification"), 3));
+			Assert.Equal("gameplay", p.Scene);
 			Assert.True(p.Until(() => Active("ChallengeStart"), 5));
 			Assert.Equal("Mehmet", p.Label("ChallengeStartName"));
 			Assert.True(p.Until(() => p.Label("NotificationText") == "Düello gönderildi", 90));

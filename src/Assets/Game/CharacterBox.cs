@@ -360,6 +360,7 @@ public class CharacterBox : MonoBehaviour
 		}
 		GoTweenConfig conf = new GoTweenConfig();
 		float currentSpeed = character.speed;
+		bool wasInvincible = r_invincible.isInvincible, wasSlowed = r_turtle.isSlowed;
 		
 		ControlsBase.startDelayButtons();
 		ControlsBase.lockButtons();
@@ -390,7 +391,10 @@ public class CharacterBox : MonoBehaviour
 		
 		conf.clearProperties();
 		Go.to(character,0.4f,
-				conf.floatProp("speedSetter",currentSpeed).setEaseType(GoEaseType.SineIn));
+				conf.floatProp("speedSetter",currentSpeed).setEaseType(GoEaseType.SineIn).onComplete(t => {
+					// an effect that ended during the change leaves the run's own speed, not the one captured with it
+					if(wasInvincible && !r_invincible.isInvincible || wasSlowed && !r_turtle.isSlowed) character.speed = character.levelSpeed;
+				}));
 		yield return new WaitForSeconds(0.25f);
 
 		currentBoxState = BoxState.Idle;

@@ -74,6 +74,7 @@ public class Character : MonoBehaviour {
 	public float[] speedValues;
 	
 	int currentSpeedIndex = 0;
+	public float levelSpeed { get { return speedValues[currentSpeedIndex > 0 ? currentSpeedIndex - 1 : 0]; } }
 	
 	Obstacle currentObstacle = null;
 	Obstacle currentEvent = null;

@@ -101,7 +101,8 @@ public class NGUINotification : NGUIScreen
                 .setEaseType(GoEaseType.SineIn)
                 .onComplete((tween) =>
                     {
-                        gameObject.SetActive(false);
+                        if (state == State.Closed)
+                            gameObject.SetActive(false);
                         if (callback != null)
                             callback();
                     }));
