@@ -63,15 +63,15 @@ public class NGUITutorial : MonoBehaviour
     private GoTweenConfig tweenConf = new GoTweenConfig();
 
 	// alpha value for label
-    private float m_LebelAlpha = 0;
+    private float m_labelAlpha = 0;
 	public float labelAlpha
 	{
-		get { return m_LebelAlpha; }
+		get { return m_labelAlpha; }
 		set 
 		{
-			m_LebelAlpha = value;
+			m_labelAlpha = value;
 			Color c = label.color;
-			c.a = m_LebelAlpha;
+			c.a = m_labelAlpha;
 			label.color = c;
 		}
 	}

@@ -9,7 +9,7 @@ public class CollectibleGenerator : MonoBehaviour
 	public float	farCollectibleReplaceDistance; // if one is exisiting and the far collectibles' replace distance is greater than this value, then replace
 	List<Collectible> collectiblesToBeReplaced; // private liste of collectibles to be replaced
 
-	Quaternion		QUANTERION_IDENTITY = Quaternion.identity;
+	Quaternion		QUATERNION_IDENTITY = Quaternion.identity;
 
 	public bool		forceRightCollectibleType;
 	public float	fillScreenWithCollectibleDistance;
@@ -147,7 +147,7 @@ public class CollectibleGenerator : MonoBehaviour
 		
 		col.transform.parent = railPiece.transform;
 		col.transform.localPosition = railPiece.getPositionWithPercent(positionPercent);
-		col.transform.localRotation = this.QUANTERION_IDENTITY;
+		col.transform.localRotation = this.QUATERNION_IDENTITY;
 	}
 	
 	public void		fillScreenWithRightCollectible() {

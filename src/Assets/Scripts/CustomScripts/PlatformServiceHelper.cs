@@ -447,8 +447,8 @@ public class PlatformServiceHelper : MonoBehaviour
 				challengeObject.clientParticipant = ChallengeObject.ClientParticipant.P2;
 			}
 			
-			p1 = GetParticipatchWithId(challengeObject.challengeScore.participantId1, match);
-			p2 = GetParticipatchWithId(challengeObject.challengeScore.participantId2, match);
+			p1 = GetParticipantWithId(challengeObject.challengeScore.participantId1, match);
+			p2 = GetParticipantWithId(challengeObject.challengeScore.participantId2, match);
 			
 			if(match.Status == TurnBasedMatch.MatchStatus.Active)
 			{
@@ -476,7 +476,7 @@ public class PlatformServiceHelper : MonoBehaviour
 		else
 		{
 			
-			clientP = GetParticipatchWithId(match.SelfParticipantId, match);
+			clientP = GetParticipantWithId(match.SelfParticipantId, match);
 			if(match.Participants[0] == clientP)
 			{
 				p1 = match.Participants[0];
@@ -533,11 +533,11 @@ public class PlatformServiceHelper : MonoBehaviour
 		 Debug.Log("&& "+challengeObject.state);
 	}
 	
-	static Participant GetParticipatchWithId(string id, TurnBasedMatch match)
+	static Participant GetParticipantWithId(string id, TurnBasedMatch match)
 	{
-		for(int i1 = 0; i1 < match.Participants.Count; i1++)
+		for(int i = 0; i < match.Participants.Count; i++)
 		{
-			Participant p = match.Participants[i1];
+			Participant p = match.Participants[i];
 			
 			if(p.ParticipantId == id)
 			{
@@ -553,11 +553,11 @@ public class PlatformServiceHelper : MonoBehaviour
 	    if(obj == null)
 	        return null;
 
-	    BinaryFormatter bf1 = new BinaryFormatter();
-	    MemoryStream ms1 = new MemoryStream();
-	    bf1.Serialize(ms1, obj);
+	    BinaryFormatter binForm = new BinaryFormatter();
+	    MemoryStream memStream = new MemoryStream();
+	    binForm.Serialize(memStream, obj);
 	
-	    return ms1.ToArray();
+	    return memStream.ToArray();
 	}
 	
 	static object ByteArrayToObject(byte[] arrBytes)

@@ -23,28 +23,28 @@ public class EnviromentGenerator : MonoBehaviour
 		GameObject container = null;
 
 		Enviroment env;
-		int	theoricalCount;
+		int	theoreticalCount;
 		int count;
 		int	longestPieceInContainer = 0;
 
 		// left
 		if (this.leftOccupiedForRowsCount <= 0) {		
-			theoricalCount = overview.rowCount - overview.currentRow;
+			theoreticalCount = overview.rowCount - overview.currentRow;
 			
 			// check for coming turns
 			for (int i = 0, max = overview.leftTurnsAt.Count; i < max; i++) {
-				if (overview.currentRow <= overview.leftTurnsAt[i] && theoricalCount > (overview.leftTurnsAt[i] - overview.currentRow)) {
-					theoricalCount = (overview.leftTurnsAt[i] - overview.currentRow);
+				if (overview.currentRow <= overview.leftTurnsAt[i] && theoreticalCount > (overview.leftTurnsAt[i] - overview.currentRow)) {
+					theoreticalCount = (overview.leftTurnsAt[i] - overview.currentRow);
 				}
 			}
 
 			// clamp to avoid littering
-			if (theoricalCount > this.maxRowCountForSinglePiece) {
-				theoricalCount = this.maxRowCountForSinglePiece;
+			if (theoreticalCount > this.maxRowCountForSinglePiece) {
+				theoreticalCount = this.maxRowCountForSinglePiece;
 			}
 
-			if (theoricalCount > 0) {
-				count = (int)Mathf.Floor(Random.Range(1f, theoricalCount + 0.9999f));
+			if (theoreticalCount > 0) {
+				count = (int)Mathf.Floor(Random.Range(1f, theoreticalCount + 0.9999f));
 				env = this.envModel.getEnviroment(count, EnviromentModel.Side.Left);
 				if (longestPieceInContainer < env.rowLength) {
 					longestPieceInContainer = env.rowLength;
@@ -70,23 +70,23 @@ public class EnviromentGenerator : MonoBehaviour
 
 		// right
 		if (this.rightOccupiedForRowsCount <= 0) {		
-			theoricalCount = overview.rowCount - overview.currentRow;
+			theoreticalCount = overview.rowCount - overview.currentRow;
 			
 			// check for coming turns
 			for (int i = 0, max = overview.rightTurnsAt.Count; i < max; i++) {
-				if (overview.currentRow <= overview.rightTurnsAt[i] && theoricalCount > (overview.rightTurnsAt[i] - overview.currentRow)) {
-					theoricalCount = (overview.rightTurnsAt[i] - overview.currentRow);
+				if (overview.currentRow <= overview.rightTurnsAt[i] && theoreticalCount > (overview.rightTurnsAt[i] - overview.currentRow)) {
+					theoreticalCount = (overview.rightTurnsAt[i] - overview.currentRow);
 				}
 			}
 
 
 			// clamp to avoid littering
-			if (theoricalCount > this.maxRowCountForSinglePiece) {
-				theoricalCount = this.maxRowCountForSinglePiece;
+			if (theoreticalCount > this.maxRowCountForSinglePiece) {
+				theoreticalCount = this.maxRowCountForSinglePiece;
 			}
 
-			if (theoricalCount > 0) {
-				count = (int)Mathf.Floor(Random.Range(1f, theoricalCount + 0.9999f));
+			if (theoreticalCount > 0) {
+				count = (int)Mathf.Floor(Random.Range(1f, theoreticalCount + 0.9999f));
 				env = this.envModel.getEnviroment(count, EnviromentModel.Side.Right);
 				if (longestPieceInContainer < env.rowLength) {
 					longestPieceInContainer = env.rowLength;

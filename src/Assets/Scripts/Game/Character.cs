@@ -545,10 +545,10 @@ public class Character : MonoBehaviour {
 	
 	public void moveWithPercent(float percent)
 	{
-		float lakWidth = RailGenerator.MID_LANE_POS_OFFSET.x - RailGenerator.LEFT_LANE_POS_OFFSET.x;
+		float laneWidth = RailGenerator.MID_LANE_POS_OFFSET.x - RailGenerator.LEFT_LANE_POS_OFFSET.x;
 		
 		Vector3 targetPos = characterView.transform.localPosition;
-		targetPos.x = RailGenerator.MID_LANE_POS_OFFSET.x + lakWidth * (percent);
+		targetPos.x = RailGenerator.MID_LANE_POS_OFFSET.x + laneWidth * (percent);
 		
 		characterView.transform.localPosition = Vector3.Lerp(characterView.transform.localPosition, targetPos, 0.3f);
 		

@@ -20,7 +20,7 @@ public class NGUIMenu : NGUIScreen {
 	
 	private bool isOpen;
 	
-	public Vector2 achorPos
+	public Vector2 anchorPos
 	{
 		get
 		{
@@ -56,14 +56,14 @@ public class NGUIMenu : NGUIScreen {
 		EnableButtons();
 		
 		gameObject.SetActive( true );
-		Go.to( this, 0.8f, new GoTweenConfig().vector2Prop("achorPos", new Vector2(0, 0), false).setEaseType( GoEaseType.ExpoOut ) );
+		Go.to( this, 0.8f, new GoTweenConfig().vector2Prop("anchorPos", new Vector2(0, 0), false).setEaseType( GoEaseType.ExpoOut ) );
 	}
 	
 	public void Hide()
 	{
 		DisableButtons();
 		isOpen = false;
-		Go.to( this, 0.3f, new GoTweenConfig().vector2Prop("achorPos", new Vector2(0, -1), false).setEaseType( GoEaseType.Linear ).onComplete( HideCompleteHandler ) );
+		Go.to( this, 0.3f, new GoTweenConfig().vector2Prop("anchorPos", new Vector2(0, -1), false).setEaseType( GoEaseType.Linear ).onComplete( HideCompleteHandler ) );
 	}
 	
 	public void HideCompleteHandler( AbstractGoTween tween )
