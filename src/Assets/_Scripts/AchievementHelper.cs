@@ -91,8 +91,8 @@ public class AchievementHelper : MonoBehaviour
 			
 			if (achievement.percent < keyAmount_)
 			{
-				achievement.percent += (added / (float)keyAmount_) * 100.0f;
-				Social.ReportProgress(achievement.androidIdentifier, (double)achievement.percent, null);
+				achievement.percent += (added / keyAmount_) * 100.0f;
+				Social.ReportProgress(achievement.androidIdentifier, achievement.percent, null);
 			}
 		}
 		

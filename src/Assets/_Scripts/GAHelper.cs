@@ -34,41 +34,41 @@ public class GAHelper : MonoBehaviour
 	public static void StartGame()
 	{
 		++runCount;
-		GA.API.Design.NewEvent("StartGame", (float)runCount);
+		GA.API.Design.NewEvent("StartGame", runCount);
 	}
 	
 	public static void EndGame()
 	{
 		GA.API.Design.NewEvent("EndGame");
 		
-		GA.API.Design.NewEvent("SingleGameplayDuration:CompletedRun", (float)TimeElapsed.timeElapsed);
+		GA.API.Design.NewEvent("SingleGameplayDuration:CompletedRun", TimeElapsed.timeElapsed);
 	}
 	
 	public static void ResetGame()
 	{
 		GA.API.Design.NewEvent("ResetGame");
 		
-		GA.API.Design.NewEvent("SingleGameplayDuration:ResettedRun", (float)TimeElapsed.timeElapsed);
+		GA.API.Design.NewEvent("SingleGameplayDuration:ResettedRun", TimeElapsed.timeElapsed);
 	}
 	
 	public static void ScoreTotal()
 	{
-		GA.API.Design.NewEvent("ScoreTotal", (float)CharacterBox.totalBoxAmount);
+		GA.API.Design.NewEvent("ScoreTotal", CharacterBox.totalBoxAmount);
 	}
 	
 	public static void ScoreChocolate()
 	{
-		GA.API.Design.NewEvent("ScoreChocolate", (float)CharacterBox.chocolateBoxAmount);
+		GA.API.Design.NewEvent("ScoreChocolate", CharacterBox.chocolateBoxAmount);
 	}
 	
 	public static void ScoreBanana()
 	{
-		GA.API.Design.NewEvent("ScoreBanana", (float)CharacterBox.bananaBoxAmount);
+		GA.API.Design.NewEvent("ScoreBanana", CharacterBox.bananaBoxAmount);
 	}
 	
 	public static void ScoreStrawberry()
 	{
-		GA.API.Design.NewEvent("ScoreStrawberry", (float)CharacterBox.strawberryBoxAmount);
+		GA.API.Design.NewEvent("ScoreStrawberry", CharacterBox.strawberryBoxAmount);
 	}
 	
 	public static void ChallengedFriend()

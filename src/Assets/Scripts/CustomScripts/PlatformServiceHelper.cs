@@ -266,15 +266,15 @@ public class PlatformServiceHelper : MonoBehaviour
         AchievementHelper.Report("chocolate", mainAmounts, chocolate);
         AchievementHelper.Report("banana", mainAmounts, banana);
 
-        Social.ReportScore((long)total, "LEADERBOARD_ID_TOTAL", (bool success) =>
+        Social.ReportScore(total, "LEADERBOARD_ID_TOTAL", (bool success) =>
         {
-            Social.ReportScore((long)strawberry, "LEADERBOARD_ID_STRAWBERRY", (bool s2) =>
+            Social.ReportScore(strawberry, "LEADERBOARD_ID_STRAWBERRY", (bool s2) =>
             {
-                Social.ReportScore((long)chocolate, "LEADERBOARD_ID_CHOCOLATE", (bool s3) =>
+                Social.ReportScore(chocolate, "LEADERBOARD_ID_CHOCOLATE", (bool s3) =>
                 {
-                    Social.ReportScore((long)banana, "LEADERBOARD_ID_BANANA", (bool s4) =>
+                    Social.ReportScore(banana, "LEADERBOARD_ID_BANANA", (bool s4) =>
                     {
-                        Social.ReportScore((long)playtime, "LEADERBOARD_ID_PLAYTIME", (bool s5) =>
+                        Social.ReportScore(playtime, "LEADERBOARD_ID_PLAYTIME", (bool s5) =>
                         {
                             if (challengeObject != null)
                             {
@@ -515,16 +515,14 @@ public class PlatformServiceHelper : MonoBehaviour
 
 		 if(p1AvatarUrl != null && p1AvatarUrl != string.Empty)
 		 {
-			WWW www;
-			www = new WWW(p1AvatarUrl);
+			WWW www = new WWW(p1AvatarUrl);
 			yield return www;
 		 	challengeObject.p1Image = www.texture;
 		 }
 		 
 		 if(p2AvatarUrl != null && p2AvatarUrl != string.Empty)
 		 {
-			WWW www;
-			www = new WWW(p2AvatarUrl);
+			WWW www = new WWW(p2AvatarUrl);
 			yield return www;
 			challengeObject.p2Image = www.texture;
 		 }
@@ -567,8 +565,7 @@ public class PlatformServiceHelper : MonoBehaviour
 	    binForm.Binder = new ChallengeScoreBinder();
 	    memStream.Write(arrBytes, 0, arrBytes.Length);
 	    memStream.Seek(0, SeekOrigin.Begin);
-	    object obj = (object) binForm.Deserialize(memStream);
-	    return obj;
+	    return binForm.Deserialize(memStream);
 	}
 	
 	sealed class ChallengeScoreBinder : SerializationBinder
