@@ -185,40 +185,40 @@ public class RailGenerator : MonoBehaviour {
 		RailPiece.PieceType pieceType = RailPiece.PieceType.RailEmpty;
 		bool willFireEvent = false;
 		
-		if ( (15 & (int)templateID) == 9)
+		if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailStraightMidEvent)
 		{
 			pieceType = RailPiece.PieceType.RailStraightMiddle;
 			willFireEvent = true;
 		}
-		else if ( (15 & (int)templateID) == 8)
+		else if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailRightBegin)
 		{
 			pieceType = RailPiece.PieceType.RailRightBegin;
 		}
-		else if ( (15 & (int)templateID) == 7)
+		else if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailMidBegin)
 		{
 			pieceType = RailPiece.PieceType.RailMidBegin;
 		}
-		else if ( (15 & (int)templateID) == 6)
+		else if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailLeftBegin)
 		{
 			pieceType = RailPiece.PieceType.RailLeftBegin;
 		}
-		else if ( (15 & (int)templateID) == 5)
+		else if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailTurnRight)
 		{
 			pieceType = RailPiece.PieceType.RailTurnRight;
 		}
-		else if ( (15 & (int)templateID) == 4)
+		else if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailTurnLeft)
 		{
 			pieceType = RailPiece.PieceType.RailTurnLeft;
 		}
-		else if ( (15 & (int)templateID) == 3)
+		else if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailStraightRight)
 		{
 			pieceType = RailPiece.PieceType.RailStraightRight;
 		}
-		else if ( (15 & (int)templateID) == 2)
+		else if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailStraightLeft)
 		{
 			pieceType = RailPiece.PieceType.RailStraightLeft;
 		}
-		else if ( (15 & (int)templateID) == 1)
+		else if ( (templateID & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailStraightMid)
 		{
 			pieceType = RailPiece.PieceType.RailStraightMiddle;
 		}
@@ -236,29 +236,29 @@ public class RailGenerator : MonoBehaviour {
 		
 		Obstacle o = null;
 
-		if ( (61440 & (int)templateID) == 4096)
+		if ( (templateID & TemplateModel.ID.MaskObstacle) == TemplateModel.ID.ObstacleTree)
 		{
 			o = railModel.RequestObstacle (Obstacle.Type.Tree, lane);
 		}
-		else if ( (61440 & (int)templateID) == 8192)
+		else if ( (templateID & TemplateModel.ID.MaskObstacle) == TemplateModel.ID.ObstacleChicken)
 		{
 			o = railModel.RequestObstacle (Obstacle.Type.Chicken, lane);
 
 		    GAHelper.ChickenRun();
         }
-		else if ( (61440 & (int)templateID) == 12288)
+		else if ( (templateID & TemplateModel.ID.MaskObstacle) == TemplateModel.ID.ObstacleTunnel)
 		{
 			o = railModel.RequestObstacle (Obstacle.Type.Tunnel, lane);
 		}
-		else if ( (61440 & (int)templateID) == 36864)
+		else if ( (templateID & TemplateModel.ID.MaskObstacle) == TemplateModel.ID.ObstacleEmpty)
 		{
 			o = railModel.RequestObstacle (Obstacle.Type.Empty, lane);
 		}
-		else if ( (61440 & (int)templateID) == 20480)
+		else if ( (templateID & TemplateModel.ID.MaskObstacle) == TemplateModel.ID.ObstacleTunnelBegin)
 		{
 			o = railModel.RequestObstacle (Obstacle.Type.TunnelBegin, lane);
 		}
-		else if ( (61440 & (int)templateID) == 16384)
+		else if ( (templateID & TemplateModel.ID.MaskObstacle) == TemplateModel.ID.ObstacleTunnelEnd)
 		{
 			o = railModel.RequestObstacle (Obstacle.Type.TunnelEnd, lane);
 		}

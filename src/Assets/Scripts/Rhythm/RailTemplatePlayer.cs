@@ -714,10 +714,10 @@ uint[] deathtrapObstacleChicken3 = new uint[] {
 		for (int i = 0; i < templateOverview.rowCount; i++) {
 			TemplateModel.ID left = (TemplateModel.ID)currentTemplate[i * 3];
 			TemplateModel.ID right = (TemplateModel.ID)currentTemplate[i * 3 + 2];
-			if (((int)left & 0xF) == (int)TemplateModel.ID.RailTurnLeft) {
+			if ((left & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailTurnLeft) {
 				templateOverview.leftTurnsAt.Add (i);
 			}
-			if (((int)right & 0xF) == (int)TemplateModel.ID.RailTurnRight) {
+			if ((right & TemplateModel.ID.MaskRail) == TemplateModel.ID.RailTurnRight) {
 				templateOverview.rightTurnsAt.Add (i);
 			}
 		}
