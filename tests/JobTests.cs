@@ -6,7 +6,7 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
-/// One test for each job in shared/JOBS.md, through the scenes as player/ builds them.
+/// One test for each of the game's jobs, through the scenes as player/ builds them.
 public class JobTests
 {
 	static bool Active(string name) { return Host.allObjects.Any(go => go.name == name && go.activeInHierarchy); }
