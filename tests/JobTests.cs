@@ -16,6 +16,24 @@ public class JobTests
 		Assert.True(p.Until(() => p.Scene == "result" && p.Buttons.Contains("ResultRestart"), 120));
 	}
 
+	static bool Collect(Collectible.Type type)
+	{
+		Collectible c = RailModel.shared.requestCollectible(type).GetComponent<Collectible>();
+		c.parentRailPiece = Character.shared.currentRow.midRail;
+		c.parentRailPiece.collectibles.Add(c);
+		bool taken = CharacterBox.shared.collect(c);
+		c.clear();
+		return taken;
+	}
+
+	// Fills the box with its fruit until the box change begins.
+	static void FillTheBox(Play p)
+	{
+		int boxes = CharacterBox.totalBoxAmount;
+		while (CharacterBox.totalBoxAmount == boxes) Collect(CharacterBox.type);
+		Assert.True(p.Until(() => ControlsBase.isControlsLocked, 2));
+	}
+
 	[Fact]
 	public void StartShowsTheTutorialStartScreenThenTheMenuAfterMenuFromPause()
 	{
@@ -50,7 +68,9 @@ public class JobTests
 		{
 			p.StartWithoutTutorial();
 			float first = Character.shared.speed;
-			Assert.True(p.Until(() => NGUIInfo.instance.topAnchorY == 0, 3));
+			// a wrong fruit while the HUD slides in moves the bar and leaves the slide going
+			Collect(CharacterBox.type == Collectible.Type.Banana ? Collectible.Type.Strawberry : Collectible.Type.Banana);
+			Assert.True(p.Until(() => NGUIInfo.instance.topAnchorY == 0 && NGUIInfo.instance.bottomAnchorY == 0, 3));
 			Assert.False(ControlsBase.disableCharacterControls);
 			Assert.True(p.Until(() => Character.shared.railTemplatePlayer.isDeathtrapAvaliable, 40, p.Steer));
 			Assert.Equal(0.07f, Character.shared.speed, 3);
@@ -65,6 +85,7 @@ public class JobTests
 		{
 			p.StartWithoutTutorial();
 			int firstRow = Character.shared.currentRow.rowID;
+			Quaternion sky = p.Find<Transform>("SkyDome").rotation;
 			bool turned = false;
 			Assert.True(p.Until(() => turned && Character.shared.currentRow.midRail.type != RailPiece.PieceType.RailEmpty, 45, () =>
 			{
@@ -73,6 +94,8 @@ public class JobTests
 				turned |= on.type == RailPiece.PieceType.RailTurnLeft || on.type == RailPiece.PieceType.RailTurnRight;
 			}));
 			Assert.True(Character.shared.currentRow.rowID > firstRow + 6);
+			// the sky, ground and rainbows turn back as the character turns, so they keep their place in the world
+			Assert.True(Quaternion.Angle(sky, p.Find<Transform>("SkyDome").rotation) < 1);
 			Assert.InRange(RailModel.shared.rowModel.instancesOnStage.Count, 8, 40);
 			RowVO row = Character.shared.currentRow;
 			for (int i = 0; i < 8; i++, row = Play.Next(row)) Assert.NotNull(row);
@@ -111,6 +134,13 @@ public class JobTests
 			Assert.Equal(RailPiece.PieceLane.Left, Character.shared.currentLane);
 			p.Run("swipe 0 200");
 			Assert.Equal(Character.State.Jumping, Character.shared.currentState);
+			// a jump given during a box change is carried out after it
+			p.Wait(1);
+			FillTheBox(p);
+			p.Run("swipe 0 200");
+			Assert.Equal(Character.State.Running, Character.shared.currentState);
+			Assert.True(p.Until(() => !ControlsBase.isControlsLocked, 3));
+			Assert.Equal(Character.State.Jumping, Character.shared.currentState);
 		}
 		using (Play p = new Play(controls: "mouse"))
 		{
@@ -118,6 +148,12 @@ public class JobTests
 			p.Run("mouse 640 500"); p.Wait(0.5f);
 			Assert.Equal(RailPiece.PieceLane.Right, Character.shared.currentLane);
 			p.Key("UpArrow");
+			Assert.Equal(Character.State.Jumping, Character.shared.currentState);
+			p.Wait(1);
+			FillTheBox(p);
+			p.Key("UpArrow");
+			Assert.Equal(Character.State.Running, Character.shared.currentState);
+			Assert.True(p.Until(() => !ControlsBase.isControlsLocked, 3));
 			Assert.Equal(Character.State.Jumping, Character.shared.currentState);
 		}
 	}
@@ -193,6 +229,12 @@ public class JobTests
 			Assert.True(p.Until(() => !ControlsBase.isControlsLocked && !Character.shared.isInvincible, 3, p.Steer));
 			p.Until(() => false, 0.3f, p.Steer);
 			Assert.Equal(speed, Character.shared.speed);
+			// a second turtle before the first ends: the slow-down and its icon last until the second ends
+			Take(Collectible.Type.Turtle);
+			p.Until(() => false, 3, p.Steer);
+			Take(Collectible.Type.Turtle);
+			p.Until(() => false, 3.3f, p.Steer);
+			Assert.True(p.Find<CharacterTurtle>("Character").isSlowed && Active("IconTurtle"));
 		}
 	}
 
@@ -275,7 +317,11 @@ public class JobTests
 			p.Wait(1);
 			p.Tap("PauseButton");
 			Vector3 at = Character.shared.transform.position;
-			p.Wait(1);
+			// the fruit come in last, after the splashes
+			p.Wait(0.05f);
+			Assert.True(p.Find<UISprite>("PauseSplash1").color.a > 0);
+			Assert.Equal(0, p.Find<UISprite>("PauseChocolate").color.a + p.Find<UISprite>("PauseStrawberry").color.a);
+			p.Wait(0.95f);
 			Assert.Equal(at, Character.shared.transform.position);
 			p.Tap("PauseSound");
 			p.Tap("PauseMusic");
@@ -340,6 +386,11 @@ public class JobTests
 			Assert.True(SoundController.isSoundDisabled);
 			p.Tap("SettingsTutorial");
 			Assert.Equal(GameState.State.Gameplay, GameState.GetState());
+			p.Tap("SettingsTutorial");
+			p.Tap("SettingsClose"); p.Wait(1);
+			p.Tap("MenuSettings"); p.Wait(1);
+			Assert.Equal(GameState.State.Tutorial, GameState.GetState());
+			Assert.True(Active("SettingsTutorialOn"));
 			p.Tap("SettingsTerms"); p.Wait(1);
 			Transform text = p.Find<Transform>("TermsContainer");
 			Assert.Equal("", p.Run("drag TermsSlider 300"));
@@ -408,6 +459,12 @@ public class JobTests
 			Assert.True(p.Until(() => GameAI.currentTutorialStep == 3, 60, () => { p.Steer(); record(); }));
 			Character first = Character.shared;
 			Assert.True(p.Until(() => GameAI.currentTutorialStep == 6, 60, player));
+			// a restart asked for in the pause screen and cancelled leaves the step
+			p.Tap("PauseButton");
+			p.Tap("PauseRestart");
+			p.Tap("ConfirmNo");
+			p.Tap("PauseContinue");
+			Assert.Equal(6, GameAI.currentTutorialStep);
 			heed = false;
 			Assert.True(p.Until(() => !ReferenceEquals(first, Character.shared) && Character.shared, 30, player));
 			Assert.Equal(6, GameAI.currentTutorialStep);
@@ -425,6 +482,7 @@ public class JobTests
 			Assert.Contains("Tavuk geliyor! Sağa kaç!", texts);
 			Assert.True(p.Until(() => GameState.GetState() == GameState.State.IntroGameplay, 4, p.Steer));
 			Assert.Equal(0, GameAI.currentTutorialStep);
+			Assert.False(NGUITutorial.instance.arrowRight.activeSelf || NGUITutorial.instance.arrowUp.activeSelf);
 		}
 	}
 
@@ -535,6 +593,9 @@ public class JobTests
 			p.Tap("ResultMenu"); p.Wait(1);
 			p.Tap("MenuChallenge");
 			Assert.Equal(20, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_DUEL_5"), 3);
+			// the duel that opens counts once
+			Assert.True(p.Until(() => Active("ChallengeStart"), 5));
+			Assert.Equal(5, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_DUEL_20"), 3);
 		}
 	}
 
@@ -613,6 +674,10 @@ public class JobTests
 			Assert.True(p.Until(() => CharacterBox.totalBoxAmount == 1, 40, p.Steer));
 			Assert.Equal("nazli win", nazli.playing);
 			Assert.True(p.Until(() => Expected() == CharacterBox.shared.milkBodyMaterial.mainTexture.name, 2));
+			// after the box change the jump keeps its speed, and the mascot goes back to winking
+			Assert.True(p.Until(() => character.playing == "idle", 3));
+			Assert.Equal(1.6f, character["jump_up"].speed);
+			Assert.True(p.Until(() => nazli.playing != "nazli win", 9, p.Steer));
 			Assert.NotEqual(0, p.Find<Character>("Character").GetComponent<RailMaterialMove>().ortaMaterial.mainTextureOffset.y);
 			Assert.NotEqual(Vector2.zero, p.Find<Character>("Character").GetComponent<RailMaterialMove>().groundMaterial.mainTextureOffset);
 		}

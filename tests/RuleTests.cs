@@ -455,6 +455,13 @@ public class RuleTests
 			c.UpdateLife(0);
 			p.Wait(1);
 			Assert.False(c.iconHeart.gameObject.activeSelf);
+			// a life lost and won back at once: the icon shows again
+			c.UpdateLife(1);
+			p.Wait(1);
+			c.UpdateLife(0);
+			c.UpdateLife(1);
+			p.Wait(1);
+			Assert.True(c.iconHeart.gameObject.activeSelf);
 		}
 	}
 }

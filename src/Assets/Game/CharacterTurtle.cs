@@ -15,6 +15,7 @@ public class CharacterTurtle : MonoBehaviour {
 	
 	public void StartTurtle()
 	{
+		StopCoroutine("c_turtle");
 		StartCoroutine("c_turtle");
 	}
 	

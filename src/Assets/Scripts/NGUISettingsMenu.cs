@@ -84,7 +84,7 @@ public class NGUISettingsMenu : NGUIScreen
             MusicOffState();
         }
 		
-		if(GameState.GetState() == GameState.State.IntroTutorial)
+		if(GameState.GetState() == GameState.State.IntroTutorial || GameState.GetState() == GameState.State.Tutorial)
             HandleOnState(false);
         else 
             HandleOffState(false);

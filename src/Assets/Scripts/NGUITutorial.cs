@@ -118,8 +118,8 @@ public class NGUITutorial : MonoBehaviour
     /// </summary>
     public void endTutorial()
     {
-        arrowRight.SetActive(true);
-        arrowUp.SetActive(true);
+        arrowRight.SetActive(false);
+        arrowUp.SetActive(false);
 
 		enabled = false;
     }

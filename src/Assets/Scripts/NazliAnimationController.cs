@@ -46,6 +46,8 @@ public class NazliAnimationController : MonoBehaviour
     /// </summary>
     public void winAnimation()
     {
+        StopAllCoroutines();
+
         StartCoroutine("winAnimationCoroutine");
     }
 
@@ -56,8 +58,6 @@ public class NazliAnimationController : MonoBehaviour
     /// <returns>yield value</returns>
     IEnumerator winAnimationCoroutine()
     {
-        StopAllCoroutines();
-
         GetComponent<Animation>().Play("nazli win");
 
         yield return new WaitForSeconds(.5f);

@@ -231,8 +231,8 @@ public class CharacterAnimationController : MonoBehaviour {
 	{
 		GoTweenConfig conf = new GoTweenConfig();
 		
-		animationSpeed("jump_up", 2f);
 		float oldJumpUpSpeed = characterAnimation["jump_up"].speed;
+		animationSpeed("jump_up", 2f);
 		
 		Color newColor = shadowMaterial.color;
 		newColor.a = 0.3f;

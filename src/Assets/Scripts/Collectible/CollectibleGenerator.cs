@@ -317,6 +317,7 @@ public class CollectibleGenerator : MonoBehaviour
 	}
 
 	public void	startForceRightCollectible() {
+		this.StopCoroutine("forceRightCollectibleCoroutine");
 		this.StartCoroutine("forceRightCollectibleCoroutine");
 	}
 

@@ -18,7 +18,12 @@ public class KeyboardGyroControls : ControlsBase
 		character.moveWithPercent(percent);
 
 		if (Input.GetKeyDown(KeyCode.UpArrow)) {
-			character.jump();
+			if (isDelayed) {
+				lastActionTypeWhileDelayed = Type.Jump;
+			}
+			else {
+				character.jump();
+			}
 		}
 	}
 }

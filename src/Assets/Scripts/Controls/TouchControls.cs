@@ -26,7 +26,7 @@ public class TouchControls : ControlsBase
 		}
 
 		// check if quit by finger going off (just clicked without sliding or sliding was too short)
-		if (Input.touchCount > 0) {
+		if (Input.touchCount > 0 && (!disableCharacterControls || isDelayed)) {
 			Vector3 touchLastPos = Input.touches[0].position;
 
 			float xDist = touchLastPos.x - touchStartPos.x;

@@ -39,7 +39,12 @@ public class TouchGyroControls : ControlsBase
 		float yDist = touchLastPos.y - touchStartPos.y;
 
 		if (yDist > this.threshold) {
-			character.jump();
+			if (isDelayed) {
+				lastActionTypeWhileDelayed = Type.Jump;
+			}
+			else if (!disableCharacterControls) {
+				character.jump();
+			}
 		}
 
 		this.isTouching = false;

@@ -590,7 +590,6 @@ public class PlatformServiceHelper : MonoBehaviour
 					
 					GameState.StateChallenge();
 					Application.LoadLevel("gameplay");
-                    AchievementHelper.Report("duel", duelAmounts, 1);
 				});
 				
 				break;
@@ -692,7 +691,7 @@ public class PlatformServiceHelper : MonoBehaviour
 			else
 			{
 				Debug.Log("FinalizeChallenge: match couldnt finalized");
-				NGUINotification.instance.Hide(callback);
+				NGUINotification.instance.Show("Düello sonucu gönderilemedi", SendChallengeCloseHandler);
 			}
 		 });
 	}

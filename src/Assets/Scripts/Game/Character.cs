@@ -247,7 +247,7 @@ public class Character : MonoBehaviour {
 					locPos.x *= 0.95f;
 					rainbows.transform.localPosition = locPos;
 					
-					float degrees = Quaternion.Angle(lastRotation, this.transform.rotation) * Mathf.Deg2Rad * directionMultiplierForRotation;
+					float degrees = Quaternion.Angle(lastRotation, this.transform.rotation) * directionMultiplierForRotation;
 					skyDome.transform.Rotate(Vector3.up * degrees);
 					rainbows.transform.Rotate(Vector3.up * degrees);
 					ground.transform.Rotate(Vector3.up * degrees);

@@ -36,7 +36,7 @@ public class NGUIFader : MonoBehaviour
 			Go.to( spriteFader, 0.8f, new GoTweenConfig().colorProp("color", new Color( 1, 1, 1, 0 )).setDelay(1).setEaseType( GoEaseType.ExpoIn ) );
 		}else
 		{
-			Go.to( spriteFader, 0.8f, new GoTweenConfig().colorProp("color", new Color( 1, 1, 1, 0 )).setDelay(1).setEaseType( GoEaseType.ExpoIn ).onComplete( HideComplete ) );	
+			Go.to( spriteFader, 0.8f, new GoTweenConfig().colorProp("color", new Color( 1, 1, 1, 0 )).setDelay(1).setEaseType( GoEaseType.ExpoIn ).onComplete( callback ) );	
 		}
 	}
 	

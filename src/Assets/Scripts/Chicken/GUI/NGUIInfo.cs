@@ -39,6 +39,7 @@ public class NGUIInfo : NGUIScreen {
 	private float m_barMaxX = 208;	
 	private float m_barX;
 	private float m_barPercent;
+	private GoTween m_barTween;
 	
 	private bool m_isUIInfoIn = false;
 	
@@ -172,8 +173,8 @@ public class NGUIInfo : NGUIScreen {
 	public void SetBarPercent( float percent )
 	{
 		percent = Mathf.Max(0, Mathf.Min(1, percent));
-		Go.killAllTweensWithTarget( this );
-		Go.to( this, 0.5f, new GoTweenConfig().floatProp("barPercent", percent).setEaseType( GoEaseType.QuartIn ));
+		if( m_barTween != null ) m_barTween.destroy();
+		m_barTween = Go.to( this, 0.5f, new GoTweenConfig().floatProp("barPercent", percent).setEaseType( GoEaseType.QuartIn ));
 	}
 	
 	public void ResetBarPercent()

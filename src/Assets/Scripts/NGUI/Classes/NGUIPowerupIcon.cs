@@ -31,6 +31,7 @@ public class NGUIPowerupIcon : MonoBehaviour
 
     public void Show(float x, float delay = 0f)
     {
+        Go.killAllTweensWithTarget(transform);
         gameObject.SetActive(true);
         transform.localPosition = new Vector3(x, 0f, 0f);
         transform.localScale = scaleZero;

@@ -97,13 +97,13 @@ public class NGUIPause : NGUIScreen
         Go.to(chocolate, 0.4f, new GoTweenConfig()
             .colorProp("color", restore)
             .setEaseType(GoEaseType.QuintOut)
-            .setDelay(0.011f)
+            .setDelay(0.11f)
             );
 
         Go.to(strawberry, 0.4f, new GoTweenConfig()
             .colorProp("color", restore)
             .setEaseType(GoEaseType.QuintOut)
-            .setDelay(0.014f)
+            .setDelay(0.14f)
             );
 
         Go.to(devamet, 0.3f, new GoTweenConfig()
@@ -163,13 +163,13 @@ public class NGUIPause : NGUIScreen
         Go.to(chocolate.transform, 0.4f, new GoTweenConfig()
             .localPosition(new Vector3(chocolate.transform.localPosition.x, 173f, 0f))
             .setEaseType(GoEaseType.QuintOut)
-            .setDelay(0.011f)
+            .setDelay(0.11f)
             );
 
         Go.to(strawberry.transform, 0.4f, new GoTweenConfig()
             .localPosition(new Vector3(strawberry.transform.localPosition.x, 297f, 0f))
             .setEaseType(GoEaseType.QuintOut)
-            .setDelay(0.014f)
+            .setDelay(0.14f)
             );
 
         Go.to(devamet.transform, 0.3f, new GoTweenConfig()
@@ -313,7 +313,6 @@ public class NGUIPause : NGUIScreen
     public void Restart()
     {
         DisableButtons();
-        GameAI.currentTutorialStep = 0;
         nguiPauseConfirm.Show(NGUIPauseConfirm.QuitType.Restart);
     }
 

@@ -92,6 +92,7 @@ public class NGUIPauseConfirm : NGUIScreen
         else
         {
             GameState.shouldStartWithMenu = false;
+            GameAI.currentTutorialStep = 0;
             (FindObjectOfType(typeof(GameAI)) as GameAI).restartGame();
         }
 

@@ -52,8 +52,8 @@ public class NGUINotification : NGUIScreen
             Go.to(background, 1f, new GoTweenConfig()
                 .colorProp("color", new Color(1f, 1f, 1f, 1f))
                 .setEaseType(GoEaseType.QuintOut));
-            title.transform.position = new Vector3(0f, -790, 0f);
-            button.transform.position = new Vector3(0f, -926, 0f);
+            title.transform.localPosition = new Vector3(0f, -790, 0f);
+            button.transform.localPosition = new Vector3(0f, -926, 0f);
 
             Go.to(title.transform, 0.8f, new GoTweenConfig()
                 .localPosition(new Vector3(0f, 10f, 0f))
