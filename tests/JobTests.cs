@@ -26,12 +26,17 @@ public class JobTests
 		return taken;
 	}
 
-	// Fills the box with its fruit until the box change begins.
-	static void FillTheBox(Play p)
+	// A jump given during a box change waits for its end.
+	static void JumpDuringABoxChange(Play p, Action jump)
 	{
+		p.Wait(1);
 		int boxes = CharacterBox.totalBoxAmount;
 		while (CharacterBox.totalBoxAmount == boxes) Collect(CharacterBox.type);
 		Assert.True(p.Until(() => ControlsBase.isControlsLocked, 2));
+		jump();
+		Assert.Equal(Character.State.Running, Character.shared.currentState);
+		Assert.True(p.Until(() => !ControlsBase.isControlsLocked, 3));
+		Assert.Equal(Character.State.Jumping, Character.shared.currentState);
 	}
 
 	[Fact]
@@ -134,13 +139,7 @@ public class JobTests
 			Assert.Equal(RailPiece.PieceLane.Left, Character.shared.currentLane);
 			p.Run("swipe 0 200");
 			Assert.Equal(Character.State.Jumping, Character.shared.currentState);
-			// a jump given during a box change is carried out after it
-			p.Wait(1);
-			FillTheBox(p);
-			p.Run("swipe 0 200");
-			Assert.Equal(Character.State.Running, Character.shared.currentState);
-			Assert.True(p.Until(() => !ControlsBase.isControlsLocked, 3));
-			Assert.Equal(Character.State.Jumping, Character.shared.currentState);
+			JumpDuringABoxChange(p, () => p.Run("swipe 0 200"));
 		}
 		using (Play p = new Play(controls: "mouse"))
 		{
@@ -149,12 +148,7 @@ public class JobTests
 			Assert.Equal(RailPiece.PieceLane.Right, Character.shared.currentLane);
 			p.Key("UpArrow");
 			Assert.Equal(Character.State.Jumping, Character.shared.currentState);
-			p.Wait(1);
-			FillTheBox(p);
-			p.Key("UpArrow");
-			Assert.Equal(Character.State.Running, Character.shared.currentState);
-			Assert.True(p.Until(() => !ControlsBase.isControlsLocked, 3));
-			Assert.Equal(Character.State.Jumping, Character.shared.currentState);
+			JumpDuringABoxChange(p, () => p.Key("UpArrow"));
 		}
 	}
 
@@ -188,16 +182,7 @@ public class JobTests
 		using (Play p = new Play())
 		{
 			p.StartWithoutTutorial();
-			CharacterBox box = CharacterBox.shared;
-			Collectible Take(Collectible.Type type)
-			{
-				Collectible c = RailModel.shared.requestCollectible(type).GetComponent<Collectible>();
-				c.parentRailPiece = Character.shared.currentRow.midRail;
-				c.parentRailPiece.collectibles.Add(c);
-				Assert.True(box.collect(c));
-				c.clear();
-				return c;
-			}
+			void Take(Collectible.Type type) { Assert.True(Collect(type)); }
 			float speed = Character.shared.speed;
 			Take(Collectible.Type.Heart);
 			Assert.Equal(1, CharacterBox.life);
