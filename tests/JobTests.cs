@@ -581,6 +581,15 @@ public class JobTests
 			// the duel that opens counts once
 			Assert.True(p.Until(() => Active("ChallengeStart"), 5));
 			Assert.Equal(5, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_DUEL_20"), 3);
+			// the second duel adds its step to every goal, those under 100 too
+			Assert.True(p.Until(() => p.Label("NotificationText") == "Düello gönderildi", 90));
+			p.Tap("NotificationContinue");
+			Assert.True(p.Until(() => Active("Start"), 5));
+			p.Tap("StartMenu"); p.Wait(1);
+			p.Tap("MenuChallenge");
+			Assert.Equal(40, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_DUEL_5"), 3);
+			Assert.Equal(10, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_DUEL_20"), 3);
+			Assert.Equal(4, PlayGamesPlatform.Instance.Progress("ACHIEVEMENT_ID_DUEL_50"), 3);
 		}
 	}
 

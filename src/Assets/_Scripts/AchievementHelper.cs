@@ -89,7 +89,7 @@ public class AchievementHelper : MonoBehaviour
 
 			if (achievement.percent >= 100) continue;
 			
-			if (achievement.percent < keyAmount_)
+			if (achievement.percent < 100)
 			{
 				achievement.percent += (added / keyAmount_) * 100.0f;
 				Social.ReportProgress(achievement.androidIdentifier, achievement.percent, null);
