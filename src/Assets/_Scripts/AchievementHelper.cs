@@ -87,8 +87,6 @@ public class AchievementHelper : MonoBehaviour
 			string keyName_ = keyName + keyAmount_.ToString();
 			Achievement achievement = GetAchievementWithId(keyName_);
 
-			if (achievement.percent >= 100) continue;
-			
 			if (achievement.percent < 100)
 			{
 				achievement.percent += (added / keyAmount_) * 100.0f;
