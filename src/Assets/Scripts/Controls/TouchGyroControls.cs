@@ -38,11 +38,11 @@ public class TouchGyroControls : ControlsBase
 
 		float yDist = touchLastPos.y - touchStartPos.y;
 
-		if (yDist > this.threshold) {
+		if (yDist > this.threshold && (!disableCharacterControls || isDelayed)) {
 			if (isDelayed) {
 				lastActionTypeWhileDelayed = Type.Jump;
 			}
-			else if (!disableCharacterControls) {
+			else {
 				character.jump();
 			}
 		}
