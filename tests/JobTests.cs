@@ -18,9 +18,7 @@ public class JobTests
 
 	static bool Collect(Collectible.Type type)
 	{
-		Collectible c = RailModel.shared.requestCollectible(type).GetComponent<Collectible>();
-		c.parentRailPiece = Character.shared.currentRow.midRail;
-		c.parentRailPiece.collectibles.Add(c);
+		Collectible c = RuleTests.Make(type);
 		bool taken = CharacterBox.shared.collect(c);
 		c.clear();
 		return taken;

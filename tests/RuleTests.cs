@@ -12,7 +12,7 @@ using Xunit;
 /// The rules, branches and error paths that the jobs rest on.
 public class RuleTests
 {
-	static Collectible Make(Collectible.Type type)
+	internal static Collectible Make(Collectible.Type type)
 	{
 		Collectible c = RailModel.shared.requestCollectible(type).GetComponent<Collectible>();
 		c.parentRailPiece = ((RailGenerator)Object.FindObjectOfType(typeof(RailGenerator))).lastMid;
